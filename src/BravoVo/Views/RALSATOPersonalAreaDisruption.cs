@@ -9,6 +9,7 @@ using Com.Evletro.Common.Util.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace BravoVo.Views
 {

@@ -1,0 +1,113 @@
+// Stands in for the vendor framework library: the personal area card for a favourite stop.
+using System.Collections.Generic;
+using Com.Evletro.Common.Efa.Basic;
+using Com.Evletro.Common.Profile;
+using Com.Evletro.Common.Util;
+using Com.Evletro.Companion.Efa.Views.Departures;
+using Com.Evletro.Companion.ViewModels.Departures;
+using Xamarin.Forms;
+
+namespace Com.Evletro.Companion.Efa.Views.PersonalArea
+{
+    /// <summary>
+    /// The stop's name over its next departures or an info text. InitLayout builds
+    /// _wrapperLayout (the card's content) and picks the first state; ShowDepartures and ShowInfo
+    /// fill it later.
+    /// </summary>
+    public class PersonalAreaOdv : ContentView
+    {
+        protected int _index;
+        protected Grid _wrapperLayout;
+        protected Grid _labelWrapper;
+        protected StackLayout _departureWrapper;
+        protected Label _infoLabel;
+
+        public FavouriteOdv FavouriteOdv { get; }
+
+        public PersonalAreaOdv(FavouriteOdv favouriteOdv, int index)
+        {
+            FavouriteOdv = favouriteOdv;
+            _index = index;
+            InitLayout();
+            Content = _wrapperLayout;
+        }
+
+        protected virtual void InitLayout()
+        {
+            InitDepartureWrapper();
+            InitLabelWrapper();
+            _wrapperLayout = new Grid();
+            _wrapperLayout.Children.Add(GetOdvNameView(), 0, 0);
+            _wrapperLayout.Children.Add(_departureWrapper, 0, 1);
+            _wrapperLayout.Children.Add(_labelWrapper, 0, 1);
+            bool hasPosition = FavouriteOdv.CoordX != double.MinValue && FavouriteOdv.CoordX != double.MaxValue;
+            SetContent(hasPosition ? MentzOdvShowType.Loading : MentzOdvShowType.Empty);
+        }
+
+        protected virtual void InitLabelWrapper()
+        {
+            _labelWrapper = new Grid();
+            _infoLabel = new Label { IsVisible = false };
+            _labelWrapper.Children.Add(_infoLabel);
+        }
+
+        protected virtual void InitDepartureWrapper()
+        {
+            _departureWrapper = new StackLayout { Spacing = 0 };
+        }
+
+        protected virtual void SetElementsInvisible()
+        {
+            _labelWrapper.IsVisible = false;
+            _departureWrapper.IsVisible = false;
+            _infoLabel.IsVisible = false;
+        }
+
+        protected virtual Label GetOdvNameView()
+        {
+            return new Label { Text = FavouriteOdv.Label, FontAttributes = FontAttributes.Bold };
+        }
+
+        /// <summary>
+        /// Empty and Info show the info label, Loading keeps its line free, Departures shows the
+        /// departures.
+        /// </summary>
+        protected void SetContent(MentzOdvShowType showType)
+        {
+            SetElementsInvisible();
+            switch (showType)
+            {
+                case MentzOdvShowType.Departures:
+                    _departureWrapper.IsVisible = true;
+                    break;
+                case MentzOdvShowType.Loading:
+                    _labelWrapper.IsVisible = true;
+                    break;
+                default:
+                    _labelWrapper.IsVisible = true;
+                    _infoLabel.IsVisible = true;
+                    break;
+            }
+        }
+
+        /// <summary>Shows the departures as the app's departure entries.</summary>
+        public void ShowDepartures(IEnumerable<Departure> departures)
+        {
+            _departureWrapper.Children.Clear();
+            foreach (Departure departure in departures)
+            {
+                var view = InstanceResolver.Create<DepartureView>();
+                view.BindingContext = InstanceResolver.Create<DepartureViewModel>(DepartureViewType.Normal, departure);
+                _departureWrapper.Children.Add(view);
+            }
+            SetContent(MentzOdvShowType.Departures);
+        }
+
+        /// <summary>Shows the text in the info label.</summary>
+        public void ShowInfo(string text)
+        {
+            _infoLabel.Text = text;
+            SetContent(MentzOdvShowType.Info);
+        }
+    }
+}

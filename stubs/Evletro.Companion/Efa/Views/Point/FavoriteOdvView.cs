@@ -1,0 +1,23 @@
+// Stands in for the vendor framework library: a favourite stop in the favourites list.
+using Xamarin.Forms;
+
+namespace Com.Evletro.Companion.Efa.Views.Point
+{
+    /// <summary>
+    /// One favourite stop, bound to its view model; InitLayout builds the grid.
+    /// </summary>
+    public class FavoriteOdvView : Grid
+    {
+        public FavoriteOdvView()
+        {
+            InitLayout();
+        }
+
+        protected virtual void InitLayout()
+        {
+            var name = new Label();
+            name.SetBinding(Label.TextProperty, "NameText");
+            Children.Add(name);
+        }
+    }
+}

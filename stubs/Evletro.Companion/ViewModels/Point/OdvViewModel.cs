@@ -1,0 +1,41 @@
+// Stands in for the vendor framework library: the view model of a point (stop, address, station) in a list.
+using System.Linq;
+using System.Windows.Input;
+using Com.Evletro.Common.Efa.Basic;
+using Com.Evletro.Common.Profile;
+using Com.Evletro.Common.Util.Helpers;
+using Com.Evletro.Common.ViewModels;
+using Xamarin.Forms;
+
+namespace Com.Evletro.Companion.ViewModels.Point
+{
+    public class OdvViewModel : ViewModel
+    {
+        public Odv Odv { get; set; }
+        public bool ShowHorizontalSeparator { get; set; } = true;
+
+        public virtual string NameText => Odv?.Name;
+        public virtual string PlaceNameText => Odv?.PlaceName;
+        public virtual bool OdvPlaceNameVisible => !string.IsNullOrEmpty(PlaceNameText);
+
+        public ImageSource IconSource => ImageHelper.GetImageSource(Odv?.Type == "stop" ? "mot_0" : "odv_" + Odv?.Type);
+
+        public string DistanceFromCurrentPositionText => "";
+
+        public bool IsFavourite => ProfileManager.Instance.FavouriteOdvs.Any(f => f.Point?.Id == Odv?.Id);
+
+        public ImageSource FavouriteIconSource => ImageHelper.GetImageSource(IsFavourite ? "favourite" : "favourite_off");
+
+        /// <summary>Adds the point to the favourite stops, or removes it.</summary>
+        public ICommand FavouriteClickCommand => new Command(() =>
+        {
+            FavouriteOdv existing = ProfileManager.Instance.FavouriteOdvs.FirstOrDefault(f => f.Point?.Id == Odv?.Id);
+            if (existing != null)
+                ProfileManager.Instance.FavouriteOdvs.Remove(existing);
+            else
+                ProfileManager.Instance.FavouriteOdvs.Add(new FavouriteOdv { Point = Odv });
+            ProfileManager.Instance.Save();
+            OnPropertyChanged(nameof(FavouriteIconSource));
+        });
+    }
+}

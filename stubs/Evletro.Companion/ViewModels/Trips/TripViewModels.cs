@@ -1,0 +1,132 @@
+// Stands in for the vendor framework library: the view models of trip results and favourite connections.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using Com.Evletro.Common.Efa.Basic;
+using Com.Evletro.Common.Page;
+using Com.Evletro.Common.Profile;
+using Com.Evletro.Common.Util;
+using Com.Evletro.Common.Util.Helpers;
+using Com.Evletro.Common.ViewModels;
+using Com.Evletro.Companion.Template.Page;
+using Com.Evletro.Companion.Util;
+using Xamarin.Forms;
+
+namespace Com.Evletro.Companion.ViewModels.Trips
+{
+    public class TripViewModel : ViewModel
+    {
+        /// <summary>A result row is a trip, a day header (PT_HEADER) or the header of the alternative trips.</summary>
+        public enum TripViewType { TRIP, PT_HEADER, ALTERNATIVE_TRIP }
+
+        protected readonly ViewModelListener _listener;
+
+        public TripViewModel(Trip trip, ViewModelListener listener)
+        {
+            Trip = trip;
+            _listener = listener;
+        }
+
+        public Trip Trip { get; }
+        public TripViewType ViewType { get; set; } = TripViewType.TRIP;
+
+        public string TripDuration => DateTimeHelper.GetDurationStringFromDuration(Trip.RealtimeArrivalStamp - Trip.RealtimeDepartureStamp);
+
+        public Layout<View> MotLayout => CompanionAppConfig.Instance.TripView_Customiser.GetMotLayout(Trip);
+
+        public bool ShowTickets => AppConfig.Instance.TripView_ShowTicketView;
+
+        public virtual Layout<View> TicketInfoLayout => AppConfig.Instance.Ticketing_Customizer.GetTicketInfoForTripOverview(Trip, TicketButtonClickedCommand);
+
+        public virtual bool IsHintLayoutVisible => Trip.PartialTrips.Any(p => p.Notes.Count > 0);
+
+        /// <summary>Opens the trip's tickets.</summary>
+        public ICommand TicketButtonClickedCommand => new Command(() => NavigationManager.Instance.PushAsync(new TicketListPage(Trip)));
+
+        /// <summary>Opens the trip's detail.</summary>
+        public ICommand ViewClickCommand => new Command(() => NavigationManager.Instance.PushAsync(new TripDetailPage(Trip)));
+    }
+
+    public class TripResultViewModelCollection
+    {
+        protected object _lock = new object();
+        protected ObservableCollection<ViewModel> _observableCollection = new ObservableCollection<ViewModel>();
+
+        public TripResultViewModelCollection(List<TripViewModel> items, ViewModel header)
+        {
+            if (header != null)
+                _observableCollection.Add(header);
+            if (items != null)
+                AddOrdered(items);
+        }
+
+        /// <summary>The rows the result list shows.</summary>
+        public ObservableCollection<ViewModel> Items => _observableCollection;
+
+        public List<TripViewModel> TripItems { get; } = new List<TripViewModel>();
+
+        /// <summary>Adds trips in departure order.</summary>
+        public virtual void AddOrdered(List<TripViewModel> tripViewModelList)
+        {
+            lock (_lock)
+            {
+                foreach (TripViewModel vm in tripViewModelList)
+                {
+                    int index = TripItems.FindIndex(t => t.Trip.PlannedDepartureStamp > vm.Trip.PlannedDepartureStamp);
+                    if (index < 0)
+                        index = TripItems.Count;
+                    TripItems.Insert(index, vm);
+                    _observableCollection.Insert(_observableCollection.Count - TripItems.Count + 1 + index, vm);
+                }
+            }
+        }
+
+        public virtual void Clear()
+        {
+            lock (_lock)
+            {
+                TripItems.Clear();
+                _observableCollection.Clear();
+            }
+        }
+    }
+
+    public class FavouriteConnectionViewModel : ViewModel
+    {
+        protected readonly ViewModelListener _listener;
+
+        public FavouriteConnectionViewModel(FavouriteConnection conn, ViewModelListener listener)
+        {
+            FavouriteConnection = conn;
+            _listener = listener;
+        }
+
+        public FavouriteConnection FavouriteConnection { get; }
+
+        public bool IsViaVisible => FavouriteConnection.Vias != null && FavouriteConnection.Vias.Count > 0;
+
+        public string LabelText => null;
+        public bool IsLabelTextVisible => !string.IsNullOrEmpty(LabelText);
+
+        public ImageSource OriginIconSource => ImageHelper.GetImageSource("mot_0");
+        public ImageSource DestinationIconSource => ImageHelper.GetImageSource("mot_0");
+
+        public virtual FormattedString OriginText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Origin?.FullName } } };
+        public virtual FormattedString DestinationText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Destination?.FullName } } };
+        public virtual FormattedString ViaText => IsViaVisible ? new FormattedString { Spans = { new Span { Text = FavouriteConnection.Vias[0].Point.FullName } } } : null;
+
+        public bool IsFavourite => ProfileManager.Instance.FavouriteConnections.Contains(FavouriteConnection);
+        public bool IsFavouriteIconVisible => true;
+        public ImageSource FavouriteIconSource => ImageHelper.GetImageSource(IsFavourite ? "favourite" : "favourite_off");
+
+        /// <summary>Removes the connection from the favourites, or adds it back.</summary>
+        public ICommand FavouriteClickCommand => new Command(() =>
+        {
+            if (!ProfileManager.Instance.FavouriteConnections.Remove(FavouriteConnection))
+                ProfileManager.Instance.FavouriteConnections.Add(FavouriteConnection);
+            ProfileManager.Instance.Save();
+            OnPropertyChanged(nameof(FavouriteIconSource));
+        });
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using Com.Evletro.Common.Efa.Server;
+using Com.Evletro.Common.Util;
+using Xunit;
+using ZenreVia.Host;
+
+// Xamarin.Forms state (Application.Current, Device) is static.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZenreVia.Tests
+{
+    /// <summary>Starts the app in the host's platform stand-in, on a fresh settings folder and a test's own journey data.</summary>
+    public static class TestApp
+    {
+        /// <summary>A new, empty settings folder, made the app's settings folder.</summary>
+        public static string NewSettingsFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "zenrevia-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("ZENREVIA_SETTINGS", folder);
+            return folder;
+        }
+
+        /// <summary>Makes the given JSON the journey server's data.</summary>
+        public static void UseJourneys(string json)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "zenrevia-journeys-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, json);
+            Environment.SetEnvironmentVariable("ZENREVIA_JOURNEYS", file);
+            JourneyServer.DataFile = file;
+        }
+
+        /// <summary>Starts the app as the host does (new App(), start) and returns the session; the settings folder stays as set.</summary>
+        public static HostSession Start(string journeysJson = null)
+        {
+            if (Environment.GetEnvironmentVariable("ZENREVIA_SETTINGS") == null)
+                NewSettingsFolder();
+            UseJourneys(journeysJson ?? "{}");
+            foreach (string key in new[] { "Origin", "Destination", "DeparturePoint", "DateTimeSetting" })
+                GlobalDataManager.Instance.SetGlobalValue(key, null);
+            var session = new HostSession();
+            session.Start(() => new App());
+            return session;
+        }
+    }
+}
