@@ -162,6 +162,19 @@ namespace Com.Evletro.Common.Efa.Server
             return result;
         }
 
+        /// <summary>The lines that carry disruption reports, with those reports.</summary>
+        public Dictionary<Line, List<Note>> GetDisruptionReports()
+        {
+            var result = new Dictionary<Line, List<Note>>();
+            foreach (var l in Arr(_root, "lines"))
+            {
+                var reports = Notes(l, "reports");
+                if (reports.Count > 0)
+                    result[MakeLine(l)] = reports;
+            }
+            return result;
+        }
+
         public ModeSharingProvider GetProvider(string id)
         {
             var p = Arr(_root, "providers").FirstOrDefault(e => Str(e, "id") == id);

@@ -10,51 +10,67 @@ using Xamarin.Forms;
 namespace Com.Evletro.Companion.Efa.Views.Disruption
 {
     /// <summary>
-    /// A filter of the disruption list that the user switches on and off; ChangeCommand toggles
-    /// it, updates its view and raises Changed.
+    /// A filter of the disruption list. ChangeCommand (the tap on its view) calls OnChange and raises
+    /// Changed; setting IsActive updates the view.
     /// </summary>
     public abstract class DisruptionFilter
     {
+        private bool _isActive;
+
         public string Name { get; }
-        public bool IsActive { get; private set; }
         public ICommand ChangeCommand { get; }
         public event EventHandler Changed;
 
         protected DisruptionFilter(string name, bool isActive)
         {
             Name = name;
-            IsActive = isActive;
+            _isActive = isActive;
             ChangeCommand = new Command(() =>
             {
-                IsActive = !IsActive;
-                Refresh();
+                OnChange();
                 Changed?.Invoke(this, EventArgs.Empty);
             });
         }
 
+        public bool IsActive
+        {
+            get => _isActive;
+            set
+            {
+                _isActive = value;
+                Refresh();
+            }
+        }
+
         public abstract View GetView();
+
+        /// <summary>What a tap does: switches the filter on or off.</summary>
+        protected virtual void OnChange()
+        {
+            IsActive = !IsActive;
+        }
 
         /// <summary>Shows the current IsActive state in the view.</summary>
         protected abstract void Refresh();
     }
 
     /// <summary>
-    /// Keeps the disruptions valid from within [minValidFrom, maxValidFrom] (stamps: ms of
-    /// DateTime.Ticks); shown as its name, underlined while active.
+    /// Keeps the notes valid from within [minValidFrom, maxValidFrom] (stamps: ms of DateTime.Ticks; a note
+    /// without a start counts as valid from stamp 0). Shown as its name in NormalColor, underlined while
+    /// active; a tap selects it (the page deselects the other date filters).
     /// </summary>
     public class DisruptionDateTimeFilter : DisruptionFilter
     {
-        public double MinValidFrom { get; }
-        public double MaxValidFrom { get; }
-
+        private readonly double _minValidFrom;
+        private readonly double _maxValidFrom;
         private View _view;
         private Label _label;
         private BoxView _underline;
 
         public DisruptionDateTimeFilter(string name, double minValidFrom, double maxValidFrom, bool isActive) : base(name, isActive)
         {
-            MinValidFrom = minValidFrom;
-            MaxValidFrom = maxValidFrom;
+            _minValidFrom = minValidFrom;
+            _maxValidFrom = maxValidFrom;
         }
 
         protected virtual Color NormalColor => Color.Default;
@@ -64,10 +80,8 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
 
         public bool Matches(Note note)
         {
-            if (note?.ValidFrom == null)
-                return false;
-            long stamp = note.ValidFrom.Value.Ticks / 10000;
-            return stamp >= MinValidFrom && stamp <= MaxValidFrom;
+            long stamp = note.ValidFrom.HasValue ? note.ValidFrom.Value.Ticks / 10000 : 0;
+            return stamp >= _minValidFrom && stamp <= _maxValidFrom;
         }
 
         public override View GetView()
@@ -87,6 +101,11 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
             return _view;
         }
 
+        protected override void OnChange()
+        {
+            IsActive = true;
+        }
+
         protected override void Refresh()
         {
             if (_view == null)
@@ -97,7 +116,8 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
     }
 
     /// <summary>
-    /// Keeps the disruptions of lines whose mode is in filterMOTs; shown as the mode's icon.
+    /// Keeps the lines whose mode is in filterMOTs; shown as the icon GenerateIconName names, which the
+    /// filter swaps when it is switched.
     /// </summary>
     public class DisruptionMOTFilter : DisruptionFilter
     {
@@ -112,15 +132,11 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
             _image = new Image();
         }
 
-        public int Key => _key;
-
-        public bool Matches(Line line) => line != null && _filterMOTs.Contains(line.MotTypeOrCode);
+        public bool Matches(Line line) => _filterMOTs.Contains(line.MotTypeOrCode);
 
         public override View GetView()
         {
             _image.Source = ImageHelper.GetImageSource(GenerateIconName(), false);
-            _image.HeightRequest = 24;
-            _image.WidthRequest = 24;
             _image.SetAutomationProperties("DisruptionPage.Image.MotFilter" + _key);
             _image.GestureRecognizers.Add(new TapGestureRecognizer { Command = ChangeCommand });
             return _image;
