@@ -212,6 +212,7 @@ namespace ZenreVia.Host
         {
             var errors = new List<Exception>();
             HostMainThread.Instance.Run(work, errors);
+            HostMainThread.Instance.Run(ShowPage, errors);
             Quit |= HostPlatformServices.QuitRequested;
             string text = "";
             foreach (Exception error in errors)
@@ -325,6 +326,27 @@ namespace ZenreVia.Host
             }
             return null;
         }
+
+        // As the phone does, tells the page that leaves the screen and the page that comes on it (an open menu hides nothing).
+        Task ShowPage()
+        {
+            Xamarin.Forms.Page page = App?.MainPage;
+            page = page?.Navigation.ModalStack.LastOrDefault() ?? page;
+            while (page is FlyoutPage || page is NavigationPage || page is TabbedPage)
+            {
+                page = (page as FlyoutPage)?.Detail ?? (page as NavigationPage)?.CurrentPage ?? (page as TabbedPage)?.CurrentPage;
+            }
+            if (page != _shownPage)
+            {
+                Xamarin.Forms.Page left = _shownPage;
+                _shownPage = page;
+                left?.SendDisappearing();
+                page?.SendAppearing();
+            }
+            return null;
+        }
+
+        Xamarin.Forms.Page _shownPage;
 
         FlyoutPage Flyout()
         {

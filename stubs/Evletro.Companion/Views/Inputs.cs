@@ -99,6 +99,8 @@ namespace Com.Evletro.Companion.Views
             picker.Disappearing += (s, args) => RefreshButtonContent();
             Navigation.PushAsync(picker);
         }
+
+        public void SendClicked() => Button_Tapped(this, EventArgs.Empty);
     }
 
     /// <summary>Tells the user that the trip settings differ from the defaults.</summary>

@@ -4,6 +4,7 @@ using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Util;
 using Com.Evletro.Common.Views;
 using Com.Evletro.Companion.Template.Page;
+using Com.Evletro.Companion.ViewModels.Point;
 using Xamarin.Forms;
 
 namespace Com.Evletro.Companion.Views
@@ -16,6 +17,7 @@ namespace Com.Evletro.Companion.Views
         protected TripPageType _tripType;
         protected DateTimeButton _dateTimeButton;
         protected ChangedSettingsView _changedSettingsView;
+        private readonly string _originHint, _destinationHint;
 
         public event EventHandler SearchClicked;
         public event EventHandler RefreshClicked;
@@ -23,9 +25,10 @@ namespace Com.Evletro.Companion.Views
         public TripPageHeaderView(TripPageType tripPageType)
         {
             _tripType = tripPageType;
-            _dateTimeButton = DateTimeButton.CreateInstance();
-            _dateTimeButton.Purpose = DateTimePickerPage.Purpose.TRIP_SEARCH;
             Init();
+            // What the inputs show before a point is chosen.
+            _originHint = OriginPointInput.Text;
+            _destinationHint = DestinationPointInput.Text;
         }
 
         /// <summary>The app's header, found by the resolver.</summary>
@@ -42,6 +45,8 @@ namespace Com.Evletro.Companion.Views
             DestinationPointInput.OnClick += DestinationInput_OnClick;
             Children.Add(OriginPointInput, 0, 0);
             Children.Add(DestinationPointInput, 0, 1);
+            _dateTimeButton = DateTimeButton.CreateInstance();
+            _dateTimeButton.Purpose = DateTimePickerPage.Purpose.TRIP_SEARCH;
             Children.Add(_dateTimeButton, 0, 2);
         }
 
@@ -54,14 +59,22 @@ namespace Com.Evletro.Companion.Views
             return refresh;
         }
 
-        /// <summary>Shows the chosen points (kept under "Origin" and "Destination") and date/time.</summary>
+        /// <summary>Shows the chosen points (kept under "Origin" and "Destination"), else the hints, and the date/time.</summary>
         public void RefreshContent()
         {
-            if (GlobalDataManager.Instance.GetGlobalValue("Origin") is Odv origin)
-                OriginPointInput.Text = origin.Name;
-            if (GlobalDataManager.Instance.GetGlobalValue("Destination") is Odv destination)
-                DestinationPointInput.Text = destination.Name;
+            OriginPointInput.Text = PointText("Origin") ?? _originHint;
+            DestinationPointInput.Text = PointText("Destination") ?? _destinationHint;
             _dateTimeButton.RefreshButtonContent();
+        }
+
+        /// <summary>The chosen point's name as the app's point view model words it.</summary>
+        private static string PointText(string key)
+        {
+            if (!(GlobalDataManager.Instance.GetGlobalValue(key) is Odv point))
+                return null;
+            OdvViewModel viewModel = InstanceResolver.Create<OdvViewModel>();
+            viewModel.Odv = point;
+            return viewModel.NameText;
         }
 
         protected void OriginInput_OnClick(object sender, EventArgs e)
@@ -86,9 +99,7 @@ namespace Com.Evletro.Companion.Views
             object origin = GlobalDataManager.Instance.GetGlobalValue("Origin");
             GlobalDataManager.Instance.SetGlobalValue("Origin", GlobalDataManager.Instance.GetGlobalValue("Destination"));
             GlobalDataManager.Instance.SetGlobalValue("Destination", origin);
-            string originText = OriginPointInput.Text;
-            OriginPointInput.Text = DestinationPointInput.Text;
-            DestinationPointInput.Text = originText;
+            RefreshContent();
         }
 
         /// <summary>The trip settings page is not part of this app; the hint only shows that settings differ.</summary>
