@@ -1,5 +1,6 @@
 // Stands in for the vendor framework library: the view model of a favourite connection.
 using System.Windows.Input;
+using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Profile;
 using Com.Evletro.Common.Util.Helpers;
 using Com.Evletro.Common.ViewModels;
@@ -24,8 +25,8 @@ namespace Com.Evletro.Companion.ViewModels.Trips
         public string LabelText => null;
         public bool IsLabelTextVisible => !string.IsNullOrEmpty(LabelText);
 
-        public ImageSource OriginIconSource => ImageHelper.GetImageSource("mot_0");
-        public ImageSource DestinationIconSource => ImageHelper.GetImageSource("mot_0");
+        public ImageSource OriginIconSource => IconOf(FavouriteConnection.Origin);
+        public ImageSource DestinationIconSource => IconOf(FavouriteConnection.Destination);
 
         public virtual FormattedString OriginText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Origin?.FullName } } };
         public virtual FormattedString DestinationText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Destination?.FullName } } };
@@ -35,7 +36,7 @@ namespace Com.Evletro.Companion.ViewModels.Trips
         public bool IsFavouriteIconVisible => true;
         public ImageSource FavouriteIconSource => ImageHelper.GetImageSource(IsFavourite ? "favourite" : "favourite_off");
 
-        /// <summary>Removes the connection from the favourites, or adds it back.</summary>
+        /// <summary>Removes the connection from the favourites, or adds it back at the end.</summary>
         public ICommand FavouriteClickCommand => new Command(() =>
         {
             if (!ProfileManager.Instance.FavouriteConnections.Remove(FavouriteConnection))
@@ -43,5 +44,8 @@ namespace Com.Evletro.Companion.ViewModels.Trips
             ProfileManager.Instance.Save();
             OnPropertyChanged(nameof(FavouriteIconSource));
         });
+
+        // A stop's mode icon; other points (addresses, stations) by their type, as in the stop search.
+        private static ImageSource IconOf(Odv point) => ImageHelper.GetImageSource(point == null || point.Type == "stop" ? "mot_0" : "odv_" + point.Type);
     }
 }
