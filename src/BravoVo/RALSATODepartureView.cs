@@ -57,9 +57,9 @@ namespace BravoVo
             _rootGrid.Margin = MentzThickness.Thickness(0, 0, 0, 3);
             _rootGrid.BackgroundColor = Color.FromHex("ffe6e6e6");
 
-            // ViewType is compared as a string, so it must match the enum member name exactly; any
-            // other value leaves the grid empty.
-            if (ViewType.Equals(DepartureViewType.Normal.ToString()))
+            // ViewType is compared as a string, so it must match the enum member name exactly; the
+            // detail header's overview is laid out like a normal entry, any other value leaves the grid empty.
+            if (ViewType.Equals(DepartureViewType.Normal.ToString()) || ViewType.Equals(DepartureViewType.RALSATO_DEPARTURE_OVERVIEW.ToString()))
             {
                 _rootGrid.RowDefinitions.Add(new RowDefinition {Height = new GridLength(1, GridUnitType.Auto)});
                 _rootGrid.RowDefinitions.Add(new RowDefinition {Height = new GridLength(1, GridUnitType.Auto)});

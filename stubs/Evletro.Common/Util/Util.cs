@@ -30,7 +30,8 @@ namespace Com.Evletro.Common.Util
 
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public bool HasGlobalValue(string key) => _values.ContainsKey(key);
+        /// <summary>Whether a value is kept under the key; a key set to null holds none.</summary>
+        public bool HasGlobalValue(string key) => GetGlobalValue(key) != null;
 
         public object GetGlobalValue(string key) => _values.TryGetValue(key, out object value) ? value : null;
 

@@ -8,7 +8,10 @@ using Xamarin.Forms;
 
 namespace Com.Evletro.Companion.Views
 {
-    /// <summary>Departure point and date/time of a departure search; the app lays it out in Init.</summary>
+    /// <summary>
+    /// Departure point and date/time of a departure search (the input page searches, the result
+    /// page refreshes and may show the filter row); the app lays it out in Init.
+    /// </summary>
     public class DeparturePageHeaderView : Grid
     {
         public enum DeparturePageType { DepartureInput, DepartureResult }
@@ -17,13 +20,13 @@ namespace Com.Evletro.Companion.Views
         protected bool _enableDepartureFilterLayout;
         protected DateTimeButton _dateTimeButton;
 
+        /// <summary>The refresh control was tapped; the result page asks again.</summary>
         public event EventHandler RefreshClicked;
 
         public DeparturePageHeaderView(DeparturePageType departurePageType, bool enableDepartureFilterLayout)
         {
             _departurePageType = departurePageType;
             _enableDepartureFilterLayout = enableDepartureFilterLayout;
-            _dateTimeButton = DateTimeButton.CreateInstance();
             Init();
         }
 
@@ -31,14 +34,21 @@ namespace Com.Evletro.Companion.Views
         public static DeparturePageHeaderView CreateInstance(DeparturePageType departurePageType, bool enableDepartureFilterLayout)
             => InstanceResolver.Create<DeparturePageHeaderView>(departurePageType, enableDepartureFilterLayout);
 
+        /// <summary>Where the result page puts the filters; null unless the layout creates it.</summary>
         public WrapLayout DepartureFilterLayout { get; set; }
         public OdvInputView DeparturePointInput { get; set; }
 
         protected virtual void Init()
         {
+            _dateTimeButton = DateTimeButton.CreateInstance();
             Children.Add(GetDeparturePointView(), 0, 0);
             Children.Add(_dateTimeButton, 0, 1);
             Children.Add(GetSearchView(), 1, 1);
+            if (_enableDepartureFilterLayout)
+            {
+                DepartureFilterLayout = new WrapLayout();
+                Children.Add(DepartureFilterLayout, 0, 2);
+            }
         }
 
         protected virtual View GetDeparturePointView()
@@ -48,9 +58,10 @@ namespace Com.Evletro.Companion.Views
             return DeparturePointInput;
         }
 
+        /// <summary>The search control: opens the results once a departure point is chosen.</summary>
         protected virtual View GetSearchView()
         {
-            var search = new Label { Text = "⌕" };
+            var search = new Image { Source = ImageSource.FromFile("toolbar_search") };
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) =>
             {
@@ -69,6 +80,7 @@ namespace Com.Evletro.Companion.Views
             _dateTimeButton.RefreshButtonContent();
         }
 
+        /// <summary>Opens the stop search, which keeps the chosen stop under "DeparturePoint".</summary>
         protected void DeparturePointInput_OnClick(object sender, EventArgs e)
         {
             Navigation.PushAsync(new OdvSearchPage("DeparturePoint"));

@@ -10,7 +10,8 @@ namespace Com.Evletro.Common.Util.Helpers
     /// <summary>A stamp is milliseconds of DateTime.Ticks (Ticks / 10000).</summary>
     public static class DateTimeHelper
     {
-        private static DateTime ToDateTime(long stamp) => new DateTime(stamp * 10000);
+        // -1 is the model's "no time" (an unmonitored realtime); like any stamp before the first it means the first moment.
+        private static DateTime ToDateTime(long stamp) => new DateTime(Math.Max(0, stamp) * 10000);
 
         /// <summary>The time of day as "HH:mm" (24 hours when use24Hours, else "h:mm tt").</summary>
         public static string GetTimeString(long stamp, bool use24Hours)

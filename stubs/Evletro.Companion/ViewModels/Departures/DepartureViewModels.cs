@@ -80,7 +80,7 @@ namespace Com.Evletro.Companion.ViewModels.Departures
 
         public virtual bool IsHintLayoutVisible => Departure?.Notes != null && Departure.Notes.Count > 0;
 
-        public string CanceledLabelText => Departure != null && Departure.IsCanceled ? "X" : null;
+        public string CanceledLabelText => Departure != null && Departure.IsCanceled ? Common.I18n.I18n.Get("Departure_Cancellation") : null;
     }
 
     public class DepartureViewModel : DepartureViewModelSimple

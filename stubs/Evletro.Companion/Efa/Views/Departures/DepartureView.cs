@@ -14,8 +14,8 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
         protected Grid _rootGrid;
 
         /// <summary>
-        /// "More" for the entry that loads more departures, "Normal" for any other departure view
-        /// model, "" while no departure view model is bound.
+        /// The bound departure view model's view type as its enum member name ("Normal", "More",
+        /// or an app-defined type), "" while no departure view model is bound.
         /// </summary>
         public string ViewType { get; private set; } = "";
 
@@ -48,15 +48,7 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
 
         private static string GetViewType(object bindingContext)
         {
-            DepartureViewType? type = null;
-            if (bindingContext is DepartureViewModel model)
-                type = model.ViewType;
-            else if (bindingContext is DepartureViewModelSimple simple)
-                type = simple.ViewType;
-            if (type == null)
-                return "";
-            // App-defined view types (such as an overview) are drawn like a normal entry.
-            return type == DepartureViewType.More ? DepartureViewType.More.ToString() : DepartureViewType.Normal.ToString();
+            return bindingContext is DepartureViewModelSimple model ? model.ViewType.ToString() : "";
         }
     }
 }
