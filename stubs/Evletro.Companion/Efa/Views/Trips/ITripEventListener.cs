@@ -10,8 +10,5 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
     {
         /// <summary>The user showed (expanded true) or hid the child events of the event.</summary>
         void OnChildEventsToggled(TripEvent tripEvent, bool expanded);
-
-        /// <summary>The user asked for the context menu of the event, taken as the given type.</summary>
-        void OnContextMenuRequested(TripEvent tripEvent, TripEventType type);
     }
 }

@@ -17,8 +17,8 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
     }
 
     /// <summary>
-    /// The context menu for a trip event. InitializeContextMenu raises ContextMenuEventTriggered;
-    /// the trip detail page (through the event view's listener) decides what to show.
+    /// The context menu for a trip event. InitializeContextMenu raises ContextMenuEventTriggered with the event
+    /// and the type it is taken as; the stand-in's menu has no entries of its own.
     /// </summary>
     public class TripDetailContextMenu
     {

@@ -60,10 +60,24 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             if (ShowTimeView())
                 grid.Children.Add(GetTimeView(), 0, 0);
-            var drawing = new TripEventDrawingHelper();
-            grid.Children.Add(new BoxView { Color = drawing.LineColor, WidthRequest = Math.Max(1, drawing.VehicleLineWidth), Margin = new Thickness(drawing.DrawingWidth / 2, 0) }, 1, 0);
+            grid.Children.Add(new TripEventDrawingHelper().GetDrawingView(GetDrawingType()), 1, 0);
             grid.Children.Add(GetInstructionView(), 2, 0);
             return grid;
+        }
+
+        /// <summary>The line starts at boarding and at the origin, ends at the destination and runs through the rest.</summary>
+        private TripEventDrawingHelper.TripEventDrawingType GetDrawingType()
+        {
+            switch (_tripEventType)
+            {
+                case TripEventType.ENTER_VEHICLE:
+                case TripEventType.ENTER_DRIVING:
+                case TripEventType.START_WALK: return TripEventDrawingHelper.TripEventDrawingType.StartPoint;
+                case TripEventType.EXIT_VEHICLE:
+                case TripEventType.END_WALK_AND_REACHED_DESTINATION:
+                case TripEventType.EXIT_VEHICLE_AND_REACHED_DESTINATION: return TripEventDrawingHelper.TripEventDrawingType.EndPoint;
+                default: return TripEventDrawingHelper.TripEventDrawingType.Inbetween;
+            }
         }
 
         private View GetInstructionView()
@@ -337,10 +351,10 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             _tripEventListener?.OnChildEventsToggled(_tripEvent, _childEventsExpanded);
         }
 
-        /// <summary>The turn's text: the strings file's text for the action name (e.g. "TURN_LEFT").</summary>
+        /// <summary>The turn's text: the strings file's "TripDetail_" + action name (e.g. "TripDetail_TURN_LEFT").</summary>
         protected string GetWalkInstructionString()
         {
-            return _tripEvent.ActionName == null ? "" : I18n.Get(_tripEvent.ActionName);
+            return _tripEvent.ActionName == null ? "" : I18n.Get("TripDetail_" + _tripEvent.ActionName);
         }
 
         /// <summary>The line's mode code; 100 (footpath) for an event without a line.</summary>
@@ -349,10 +363,12 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             return _tripEvent.Line?.MotTypeOrCode ?? 100;
         }
 
-        /// <summary>True when the event's planned date differs from its predecessor's.</summary>
+        /// <summary>True when the event's planned date differs from that of the shown event before it (end points, EDGE, are skipped).</summary>
         protected bool IsDayChange()
         {
             TripEvent predecessor = _tripEvent.Predecessor;
+            while (predecessor != null && predecessor.Type == TripEventType.EDGE)
+                predecessor = predecessor.Predecessor;
             if (predecessor == null || predecessor.PlannedTime <= 0 || _tripEvent.PlannedTime <= 0)
                 return false;
             return new DateTime(predecessor.PlannedTime * 10000).Date != new DateTime(_tripEvent.PlannedTime * 10000).Date;
@@ -397,10 +413,9 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             return tap;
         }
 
-        /// <summary>Hands a context menu request on to the listener.</summary>
+        /// <summary>The context menu's choice; the stand-in's menu offers no entries, so there is nothing to do.</summary>
         protected void OnContextMenuEventTriggered(object sender, TripDetailContextMenuEventArgs e)
         {
-            _tripEventListener?.OnContextMenuRequested(e.TripEvent, e.Type);
         }
 
         private void OpenContextMenu(TripEvent tripEvent, TripEventType type)
