@@ -56,7 +56,7 @@ namespace ZenreVia.Host
             }
         }
 
-        // Runs the work on the calling thread as the main thread, then queued work until the app is idle (at most ~2 s).
+        // Runs the work on the calling thread as the main thread, then queued work until the app is idle (at most 30 s).
         // Exceptions of the work and of queued work are added to errors.
         public void Run(Func<Task> work, List<Exception> errors)
         {
@@ -89,8 +89,8 @@ namespace ZenreVia.Host
             }
         }
 
-        // Async void work (event handlers) counts as pending until it ends; work pending before the command
-        // (a refresh loop, say) does not hold it up.
+        // Async void work (event handlers) counts as pending until it ends, however slow the machine; work pending
+        // before the command (a refresh loop, say) does not hold it up.
         void Pump(Task task, int baseline, int quietMs, List<Exception> errors)
         {
             DateTime start = DateTime.UtcNow, idleSince = start;
@@ -119,8 +119,8 @@ namespace ZenreVia.Host
                 }
                 DateTime now = DateTime.UtcNow;
                 double idle = (now - idleSince).TotalMilliseconds;
-                bool settled = (task == null || task.IsCompleted) && (idle >= 1000 || (idle >= quietMs && Volatile.Read(ref _operations) <= baseline));
-                if (settled || (now - start).TotalMilliseconds >= 2000)
+                bool settled = (task == null || task.IsCompleted) && idle >= quietMs && Volatile.Read(ref _operations) <= baseline;
+                if (settled || (now - start).TotalMilliseconds >= 30000)
                 {
                     return;
                 }

@@ -55,7 +55,6 @@ namespace ZenreVia.Tests
         [Fact]
         public void FavouriteIconAddsAndRemovesTheLineInTheKeptProfile()
         {
-            TestApp.NewSettingsFolder();
             HostSession session = OpenDisruptions();
 
             string screen = session.Run("tap DisruptionPage.View.ListView.Results.Image.Favourite");

@@ -31,7 +31,6 @@ namespace ZenreVia.Tests
 
         private static HostSession StartWithFavourites(string[] stops, string[] lines)
         {
-            TestApp.NewSettingsFolder();
             HostSession session = TestApp.Start(Journeys);
             foreach (string id in stops)
                 ProfileManager.Instance.FavouriteOdvs.Add(new FavouriteOdv { Point = JourneyServer.Instance.GetStop(id) });
@@ -67,7 +66,7 @@ namespace ZenreVia.Tests
             Assert.Contains("Image: favourite_off #FavouriteConnectionViewCell.Image.Favourite", screen);
             Assert.Contains("Image: favourite_off #FavouriteOdvView.Image.Favourite", screen);
 
-            TestApp.Start(Journeys);
+            TestApp.Start(Journeys, keepSettings: true);
             session.Run("menu");
             screen = session.Run("tap Menu_Favourites");
             Assert.Contains("Noch keine Verbindungen gespeichert", screen);

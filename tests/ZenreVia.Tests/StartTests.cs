@@ -24,7 +24,7 @@ namespace ZenreVia.Tests
         {
             StoreEfaSettings(new Dictionary<string, string> { { "trITMOTvalue100", "10" }, { "useProxFootSearch", "1" }, { "std3_bikeSettings", "1" } });
 
-            HostSession session = TestApp.Start();
+            HostSession session = TestApp.Start(keepSettings: true);
 
             Assert.Equal("15", ProfileManager.Instance.GetEfaSetting("trITMOTvalue100"));
             Assert.Equal("0", ProfileManager.Instance.GetEfaSetting("useProxFootSearch"));
@@ -34,7 +34,7 @@ namespace ZenreVia.Tests
 
             // The user sets the old default again; the next start reads the file and changes nothing.
             ProfileManager.Instance.AddEfaSetting("trITMOTvalue100", "10");
-            TestApp.Start();
+            TestApp.Start(keepSettings: true);
             Assert.Equal("10", ProfileManager.Instance.GetEfaSetting("trITMOTvalue100"));
             Assert.Equal("true", ProfileManager.Instance.GetAppSetting("SET_NEW_DEFAULT_VALUES"));
         }

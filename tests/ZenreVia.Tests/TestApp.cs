@@ -27,14 +27,16 @@ namespace ZenreVia.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "zenrevia-journeys-" + Guid.NewGuid().ToString("N") + ".json");
             File.WriteAllText(file, json);
-            Environment.SetEnvironmentVariable("ZENREVIA_JOURNEYS", file);
             JourneyServer.DataFile = file;
         }
 
-        /// <summary>Starts the app as the host does (new App(), start) and returns the session; the settings folder stays as set.</summary>
-        public static HostSession Start(string journeysJson = null)
+        /// <summary>
+        /// Starts the app as the host does (new App(), start) and returns the session: on a new settings folder, or with
+        /// keepSettings on the folder already set (prepared by the test, or kept from the last start for a restart).
+        /// </summary>
+        public static HostSession Start(string journeysJson = null, bool keepSettings = false)
         {
-            if (Environment.GetEnvironmentVariable("ZENREVIA_SETTINGS") == null)
+            if (!keepSettings)
                 NewSettingsFolder();
             UseJourneys(journeysJson ?? "{}");
             foreach (string key in new[] { "Origin", "Destination", "DeparturePoint", "DateTimeSetting" })

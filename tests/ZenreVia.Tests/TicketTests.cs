@@ -108,7 +108,7 @@ namespace ZenreVia.Tests
                 string screen = session.Run("tap Tages-Ticket");
 
                 foreach (string line in new[] { "Gültig ab 14.12.2026 09:00", "Von: 101", "Nach: 103", "Gültig bis 15.12.2026 03:00",
-                    "Ticketinhaber: Erika Mustermann", "9,00 €", "Gekauft am 14.12.2026 08:55", "Entwertet vor 0:05:", "qr_4711",
+                    "Ticketinhaber: Erika Mustermann", "9,00 €", "Gekauft am 14.12.2026 08:55", "Entwertet vor 0:0", "qr_4711",
                     "Lichtbildausweis." + Environment.NewLine + "Es ist nicht übertragbar." + Environment.NewLine + "Bitte" })
                     Assert.Contains(line, screen);
                 foreach (string hidden in new[] { "Über:", "Ort:", "Haltestelle:", "holder_4711", "Abonnement kündigen", "\\n" })

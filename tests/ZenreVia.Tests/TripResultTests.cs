@@ -26,7 +26,6 @@ namespace ZenreVia.Tests
 
         private static HostSession StartAndChoose(string from, string to, params (string key, string value)[] efaSettings)
         {
-            TestApp.NewSettingsFolder();
             HostSession session = TestApp.Start(Journeys);
             foreach (var (key, value) in efaSettings)
                 ProfileManager.Instance.AddEfaSetting(key, value);

@@ -91,7 +91,6 @@ namespace ZenreVia.Tests
         [Fact]
         public void OptionsUnderTheChosenPointSaveItOnceAndOpenItsDepartures()
         {
-            TestApp.NewSettingsFolder();
             HostSession session = TestApp.Start(Journeys);
             Assert.DoesNotContain("Abfahrten", session.Run("tap TRIPFINDER.View.OriginInput"));
             session.Run("type OdvSearch.Entry linden");
