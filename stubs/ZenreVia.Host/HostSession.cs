@@ -137,7 +137,7 @@ namespace ZenreVia.Host
 
     public class HostSession
     {
-        public const string Help = "commands: show | tap <AutomationId or text> | type <AutomationId> <text> | back | menu | link <uri> | sleep | resume | quit";
+        const string Help = "commands: show | tap <AutomationId or text> | type <AutomationId> <text> | back | menu | link <uri> | sleep | resume | quit";
 
         // The running app (Application.Current), so a session can also drive an app a test created itself.
         public Application App => Application.Current;
@@ -213,7 +213,6 @@ namespace ZenreVia.Host
             var errors = new List<Exception>();
             HostMainThread.Instance.Run(work, errors);
             HostMainThread.Instance.Run(ShowPage, errors);
-            Quit |= HostPlatformServices.QuitRequested;
             string text = "";
             foreach (Exception error in errors)
             {
@@ -247,18 +246,11 @@ namespace ZenreVia.Host
                 if (element is Cell)
                 {
                     ScreenItem row = items.FirstOrDefault(i => i.Element == element);
-                    if (row == null || row.Row < 0)
+                    if (row == null)
                     {
                         break;
                     }
-                    if (row.List.IsGroupingEnabled)
-                    {
-                        row.List.NotifyRowTapped(row.Group, row.Row, (Cell)element);
-                    }
-                    else
-                    {
-                        row.List.NotifyRowTapped(row.Row, (Cell)element);
-                    }
+                    row.List.NotifyRowTapped(row.Row, (Cell)element);
                     return null;
                 }
                 MethodInfo send = element.GetType().GetMethod("SendClicked", Type.EmptyTypes) ?? element.GetType().GetMethod("SendTapped", Type.EmptyTypes);
@@ -330,12 +322,7 @@ namespace ZenreVia.Host
         // As the phone does, tells the page that leaves the screen and the page that comes on it (an open menu hides nothing).
         Task ShowPage()
         {
-            Xamarin.Forms.Page page = App?.MainPage;
-            page = page?.Navigation.ModalStack.LastOrDefault() ?? page;
-            while (page is FlyoutPage || page is NavigationPage || page is TabbedPage)
-            {
-                page = (page as FlyoutPage)?.Detail ?? (page as NavigationPage)?.CurrentPage ?? (page as TabbedPage)?.CurrentPage;
-            }
+            Xamarin.Forms.Page page = Screen.TopPage(withMenu: false);
             if (page != _shownPage)
             {
                 Xamarin.Forms.Page left = _shownPage;

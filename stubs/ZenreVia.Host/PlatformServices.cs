@@ -18,10 +18,8 @@ namespace ZenreVia.Host
     {
         // Links handed to the platform to open, in order (tests read them).
         public static List<string> OpenedUris = new List<string>();
-        // Where the platform prints what it does outside the screen (open-uri, open-app, alerts).
+        // Where the platform prints what it does outside the screen (open-uri, open-app).
         public static TextWriter Output = Console.Out;
-        // Set when the app asks the platform to quit.
-        public static bool QuitRequested;
 
         public bool IsInvokeRequired => false;
 
@@ -106,9 +104,9 @@ namespace ZenreVia.Host
 
         public Ticker CreateTicker() => new HostTicker();
 
+        // The app never asks to quit.
         public void QuitApplication()
         {
-            QuitRequested = true;
         }
 
         // Animations are off on this device, so Xamarin.Forms finishes them at once.
@@ -177,17 +175,6 @@ namespace ZenreVia.Host
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, HostSystemResourcesProvider>();
                 DependencyService.Register<IOpenExternalApp, HostExternalApps>();
-                // Dialogs: printed, then dismissed as the user's cancel.
-                MessagingCenter.Subscribe<Xamarin.Forms.Page, AlertArguments>(_gate, Xamarin.Forms.Page.AlertSignalName, (page, args) =>
-                {
-                    HostPlatformServices.Output.WriteLine("alert: " + string.Join(" | ", new[] { args.Title, args.Message, args.Accept, args.Cancel }.Where(s => !string.IsNullOrEmpty(s))));
-                    args.SetResult(false);
-                });
-                MessagingCenter.Subscribe<Xamarin.Forms.Page, ActionSheetArguments>(_gate, Xamarin.Forms.Page.ActionSheetSignalName, (page, args) =>
-                {
-                    HostPlatformServices.Output.WriteLine("action-sheet: " + string.Join(" | ", new[] { args.Title }.Concat(args.Buttons ?? new string[0]).Where(s => !string.IsNullOrEmpty(s))));
-                    args.SetResult(args.Cancel);
-                });
             }
         }
     }

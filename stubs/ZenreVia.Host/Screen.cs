@@ -15,38 +15,34 @@ namespace ZenreVia.Host
         public string Line;
         public int Depth;
         public bool Bullet;
-        // For list rows: the list, the group (0 when not grouped), the row in the group (-1 for a group header).
+        // For list rows: the list and the row.
         public ListView List;
-        public int Group;
-        public int Row = -1;
+        public int Row;
     }
 
     public static class Screen
     {
-        // The page the user sees: a modal page wins, then the flyout (when open) or detail, then a navigation stack's top.
-        public static Xamarin.Forms.Page TopPage()
+        // The page the user sees: a modal page wins, then the flyout (when open, unless the menu is left out) or detail,
+        // then a navigation stack's top.
+        public static Xamarin.Forms.Page TopPage(bool withMenu = true)
         {
             Xamarin.Forms.Page main = Application.Current?.MainPage;
             if (main == null)
             {
                 return null;
             }
-            return Shown(main.Navigation.ModalStack.LastOrDefault() ?? main);
+            return Shown(main.Navigation.ModalStack.LastOrDefault() ?? main, withMenu);
         }
 
-        static Xamarin.Forms.Page Shown(Xamarin.Forms.Page page)
+        static Xamarin.Forms.Page Shown(Xamarin.Forms.Page page, bool withMenu)
         {
             if (page is FlyoutPage flyout)
             {
-                return Shown(flyout.IsPresented ? flyout.Flyout : flyout.Detail);
+                return Shown(withMenu && flyout.IsPresented ? flyout.Flyout : flyout.Detail, withMenu);
             }
             if (page is NavigationPage navigation && navigation.CurrentPage != null)
             {
-                return Shown(navigation.CurrentPage);
-            }
-            if (page is TabbedPage tabbed && tabbed.CurrentPage != null)
-            {
-                return Shown(tabbed.CurrentPage);
+                return Shown(navigation.CurrentPage, withMenu);
             }
             return page;
         }
@@ -108,8 +104,6 @@ namespace ZenreVia.Host
                     return AddLeaf(items, label, text);
                 case Button button:
                     return AddLeaf(items, button, button.Text ?? ImageName(button.ImageSource), true);
-                case ImageButton imageButton:
-                    return AddLeaf(items, imageButton, ImageName(imageButton.Source), true);
                 case Entry entry:
                     string shown = string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text;
                     items.Add(Leaf(entry, shown, false, "Entry: " + shown));
@@ -157,37 +151,18 @@ namespace ZenreVia.Host
         static List<ScreenItem> ListRows(ListView list)
         {
             var items = new List<ScreenItem>();
-            if (list.Header is View header)
-            {
-                items.AddRange(Normalized(Walk(header), 0));
-            }
             ITemplatedItemsList<Cell> cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            for (int group = 0; group < cells.Count; group++)
+            for (int row = 0; row < cells.Count; row++)
             {
-                if (list.IsGroupingEnabled)
-                {
-                    ITemplatedItemsList<Cell> rows = cells.GetGroup(group);
-                    items.AddRange(CellItems(list, rows.HeaderContent, group, -1, 0));
-                    for (int row = 0; row < rows.Count; row++)
-                    {
-                        items.AddRange(CellItems(list, rows[row], group, row, 1));
-                    }
-                }
-                else
-                {
-                    items.AddRange(CellItems(list, cells[group], 0, group, 0));
-                }
-            }
-            if (list.Footer is View footer)
-            {
-                items.AddRange(Normalized(Walk(footer), 0));
+                items.AddRange(CellItems(list, cells[row], row));
             }
             return items;
         }
 
-        static List<ScreenItem> CellItems(ListView list, Cell cell, int group, int row, int depth)
+        // A row (a view cell, or the text cell of a list without a template) is a bulleted block one level in.
+        static List<ScreenItem> CellItems(ListView list, Cell cell, int row)
         {
-            var cellItem = new ScreenItem { Element = cell, List = list, Group = group, Row = row };
+            var cellItem = new ScreenItem { Element = cell, List = list, Row = row };
             var items = new List<ScreenItem> { cellItem };
             if (cell is ViewCell viewCell && viewCell.View != null)
             {
@@ -195,26 +170,14 @@ namespace ZenreVia.Host
             }
             else if (cell is TextCell textCell && !string.IsNullOrEmpty(textCell.Text))
             {
-                cellItem.Text = textCell.Text;
-                cellItem.Line = textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " | " + textCell.Detail);
+                cellItem.Text = cellItem.Line = textCell.Text;
             }
-            else if (cell is SwitchCell switchCell)
-            {
-                cellItem.Text = switchCell.Text;
-                cellItem.Line = "Switch: " + switchCell.Text + " " + (switchCell.On ? "on" : "off");
-            }
-            if (cellItem.Line != null && !string.IsNullOrEmpty(cell.AutomationId))
-            {
-                cellItem.Line += " #" + cell.AutomationId;
-            }
-            // A data row is a bulleted block one level in; a group header stays at the list's level.
-            int rowDepth = row >= 0 ? depth + 1 : depth;
             foreach (ScreenItem item in items)
             {
-                item.Depth += rowDepth;
+                item.Depth += 1;
             }
             ScreenItem first = items.FirstOrDefault(i => i.Line != null);
-            if (first != null && row >= 0)
+            if (first != null)
             {
                 first.Bullet = true;
             }

@@ -2,7 +2,6 @@ using System.Linq;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Efa.Server;
 using Com.Evletro.Common.Profile;
-using Com.Evletro.Common.Profile.File;
 using Com.Evletro.Common.Util;
 using Xunit;
 using ZenreVia.Host;
@@ -50,7 +49,7 @@ namespace ZenreVia.Tests
         }
 
         [Fact]
-        public void FavouritesPageListsSavedConnectionsAndStopsAndTheIconRemovesThemForGood()
+        public void FavouritesPageListsSavedConnectionsAndStopsAndTheIconRemovesOrAddsThemForGood()
         {
             HostSession session = StartWithFavourites(new[] { "a" }, new string[0]);
             ProfileManager.Instance.FavouriteConnections.Add(Connection("a", "b", "d"));
@@ -65,29 +64,25 @@ namespace ZenreVia.Tests
             screen = session.Run("tap FavouriteOdvView.ContentView.Favourite");
             Assert.Contains("Image: favourite_off #FavouriteConnectionViewCell.Image.Favourite", screen);
             Assert.Contains("Image: favourite_off #FavouriteOdvView.Image.Favourite", screen);
+            Assert.Contains("Image: favourite #FavouriteConnectionViewCell.Image.Favourite", session.Run("tap FavouriteConnectionViewCell.ContentView.Favourite"));
 
             TestApp.Start(Journeys, keepSettings: true);
             session.Run("menu");
             screen = session.Run("tap Menu_Favourites");
-            Assert.Contains("Noch keine Verbindungen gespeichert", screen);
+            Assert.Single(ProfileManager.Instance.FavouriteConnections);
+            Assert.Contains("Anger, Testdorf", screen);
             Assert.Contains("Noch keine Haltestellen gespeichert", screen);
         }
 
         [Fact]
-        public void TappingAFavouriteTogglesBackOrOpensItsSearch()
+        public void TappingAFavouriteOpensItsSearch()
         {
             HostSession session = StartWithFavourites(new[] { "c" }, new string[0]);
-            FavouriteConnection connection = Connection("a", "b");
-            ProfileManager.Instance.FavouriteConnections.Add(connection);
+            ProfileManager.Instance.FavouriteConnections.Add(Connection("a", "b"));
             ProfileManager.Instance.Save();
             session.Run("menu");
             string screen = session.Run("tap Menu_Favourites");
             Assert.DoesNotContain("über", screen);
-
-            session.Run("tap FavouriteConnectionViewCell.ContentView.Favourite");
-            screen = session.Run("tap FavouriteConnectionViewCell.ContentView.Favourite");
-            Assert.Contains("Image: favourite #FavouriteConnectionViewCell.Image.Favourite", screen);
-            Assert.Single(new FileProfileManager(true, true).FavouriteConnections);
 
             Assert.StartsWith("== Verbindungssuche ==", session.Run("tap Anger, Testdorf"));
             Assert.Equal("a", ((Odv)GlobalDataManager.Instance.GetGlobalValue("Origin")).Id);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Com.Evletro.Common.Efa.Content;
 using Com.Evletro.Common.Efa.Server;
 using Com.Evletro.Common.Util;
 using Xunit;
@@ -44,6 +45,26 @@ namespace ZenreVia.Tests
             var session = new HostSession();
             session.Start(() => new App());
             return session;
+        }
+
+        /// <summary>Chooses the trip search's origin and destination (by stop id) and today's departure time, as the stop search and the picker do.</summary>
+        public static void ChooseTrip(string from, string to, double hour)
+        {
+            GlobalDataManager.Instance.SetGlobalValue("Origin", JourneyServer.Instance.GetStop(from));
+            GlobalDataManager.Instance.SetGlobalValue("Destination", JourneyServer.Instance.GetStop(to));
+            GlobalDataManager.Instance.SetGlobalValue("DateTimeSetting", new DateTimeSetting { Date = DateTime.Today, Time = TimeSpan.FromHours(hour) });
+        }
+
+        /// <summary>Each text is found after the one before it.</summary>
+        public static void AssertInOrder(string screen, params string[] texts)
+        {
+            int at = 0;
+            foreach (string text in texts)
+            {
+                int found = screen.IndexOf(text, at, StringComparison.Ordinal);
+                Assert.True(found >= 0, "'" + text + "' not found in order in:\n" + screen);
+                at = found + text.Length;
+            }
         }
     }
 }

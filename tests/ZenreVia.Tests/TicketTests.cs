@@ -1,8 +1,5 @@
 using System;
 using BravoVo.Views;
-using Com.Evletro.Common.Efa.Basic;
-using Com.Evletro.Common.Efa.Server;
-using Com.Evletro.Companion.ViewModels.Trips;
 using Mentz.Companion.Ticketing;
 using Xamarin.Forms;
 using Xunit;
@@ -23,21 +20,20 @@ namespace ZenreVia.Tests
               {'uid':'1','name':'Einzel-Ticket','fare':3.6,'section':'Ticket.SingleTrip'},
               {'uid':'2','name':'Tages-Ticket','fare':9.0,'section':'Ticket.DayTicket'},
               {'uid':'3','name':'Einzel-Ticket Kind','fare':2.1,'section':'Ticket.SingleTrip'}]},
-            'netz': {'zones':['101','102'],'units':'7','tickets':[{'name':'Einzel-Ticket','fare':6.8,'section':'Ticket.SingleTrip'}]},
-            'kurz': {'zones':['101'],'tickets':[{'name':'Kurzstrecke','fare':1.8,'section':'Ticket.SingleTrip'}]}},
+            'netz': {'zones':['101','102'],'units':'7','tickets':[{'uid':'4','name':'Einzel-Ticket','fare':6.8,'section':'Ticket.SingleTrip'}]},
+            'kurz': {'zones':['101'],'tickets':[{'uid':'5','name':'Kurzstrecke','fare':1.8,'section':'Ticket.SingleTrip'}]}},
           'trips': [
             {'tariff':'drei','legs':[{'line':'t1','from':'a','dep':'10:00','to':'b','arr':'10:10'}]},
             {'tariff':'netz','legs':[{'line':'t1','from':'a','dep':'10:00','to':'c','arr':'10:30'}]},
             {'tariff':'kurz','legs':[{'line':'t1','from':'a','dep':'10:00','to':'d','arr':'10:05'}]}]
         }";
 
-        /// <summary>Taps the ticket panel of the first trip from Altmarkt to the stop: its command opens the ticket list.</summary>
+        /// <summary>Searches the trips from Altmarkt to the stop on the trip search page and taps the first one's ticket panel.</summary>
         private static string OpenTickets(HostSession session, string destination)
         {
-            JourneyServer server = JourneyServer.Instance;
-            Trip trip = server.GetTrips(server.GetStop("a"), server.GetStop(destination), DateTime.Today, true, "PT", 1)[0];
-            new TripViewModel(trip, null).TicketButtonClickedCommand.Execute(null);
-            return session.Run("show");
+            TestApp.ChooseTrip("a", destination, 0);
+            session.Run("tap Verbindung suchen");
+            return session.Run("tap Tickets");
         }
 
         private static bool IsHighlighted(string section)
@@ -75,6 +71,8 @@ namespace ZenreVia.Tests
             HostSession session = TestApp.Start(Journeys.Replace('\'', '"'));
 
             Assert.Contains("Preisstufe 7 (Gesamtnetz)", OpenTickets(session, "c"));
+            session.Run("back");
+            session.Run("back");
             string screen = OpenTickets(session, "d");
             Assert.Contains("(Waben 101)", screen);
             Assert.DoesNotContain("Preisstufe", screen);

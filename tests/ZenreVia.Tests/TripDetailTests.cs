@@ -1,10 +1,5 @@
 using System;
 using System.Linq;
-using Com.Evletro.Common.Efa.Basic;
-using Com.Evletro.Common.Efa.Server;
-using Com.Evletro.Common.Page;
-using Com.Evletro.Companion.Template.Page;
-using Com.Evletro.Companion.ViewModels.Trips;
 using Xamarin.Forms;
 using Xunit;
 using ZenreVia.Host;
@@ -41,38 +36,26 @@ namespace ZenreVia.Tests
       { ""line"": ""t5"", ""towards"": ""Hbf"", ""from"": ""d"", ""dep"": ""08:31"", ""to"": ""a"", ""arr"": ""08:40"" } ] } ]
 }";
 
-        /// <summary>Starts the app and opens the detail of the first trip between the stops from the time on, as a tapped result does.</summary>
-        private static HostSession OpenDetail(string from, string to, int hour)
+        /// <summary>Starts the app, searches the trips between the stops from the hour on and taps the result departing at the time.</summary>
+        private static HostSession OpenDetail(string from, string to, int hour, string departure)
         {
             HostSession session = TestApp.Start(Journeys);
-            JourneyServer server = JourneyServer.Instance;
-            Trip trip = server.GetTrips(server.GetStop(from), server.GetStop(to), DateTime.Today.AddHours(hour), true, "PT", 1)[0];
-            new TripViewModel(trip, null).ViewClickCommand.Execute(null);
-            Assert.IsType<TripDetailPage>(NavigationManager.Instance.CurrentPage);
+            TestApp.ChooseTrip(from, to, hour);
+            session.Run("tap Verbindung suchen");
+            Assert.StartsWith("== Verbindungsdetails ==", session.Run("tap " + departure));
             return session;
         }
 
         private static Label LabelOf(string text) => (Label)HostSession.Find(text).Element;
 
-        private static void AssertInOrder(string screen, params string[] parts)
-        {
-            int at = 0;
-            foreach (string part in parts)
-            {
-                int found = screen.IndexOf(part, at, StringComparison.Ordinal);
-                Assert.True(found >= 0, "'" + part + "' missing after position " + at + " in\n" + screen);
-                at = found + part.Length;
-            }
-        }
-
         [Fact]
         public void TripDetailShowsTheTicketRowAndTheTramsBoardingAndAlightingBlocks()
         {
-            HostSession session = OpenDetail("a", "d", 23);
+            HostSession session = OpenDetail("a", "d", 23, "23:50");
             Color delayed = Color.FromHex("#D50000");
 
             string screen = session.Run("show");
-            AssertInOrder(screen, "Einzel-Ticket", "2,90 €", "Preisstufe 2", "Ticket kaufen",
+            TestApp.AssertInOrder(screen, "Einzel-Ticket", "2,90 €", "Preisstufe 2", "Ticket kaufen",
                 "23:50", "23:53", "Z, Hbf", "Steig A", "5 #", "Richtung Uni", "2 Zwischenhalte, 16 min",
                 "00:06", "00:09", DateTime.Today.AddDays(1).ToString("dd.MM.yy"), "Z, Uni", "Steig 2");
             Assert.DoesNotContain("Tram 5", screen);
@@ -80,14 +63,14 @@ namespace ZenreVia.Tests
             Assert.Equal(delayed, LabelOf("00:09").TextColor);
             Assert.Equal(FontAttributes.Bold, LabelOf("Z, Uni").FontAttributes);
 
-            AssertInOrder(session.Run("tap ContentView.View.Extender"), "Richtung Uni", "23:57", "Z, Markt", "23:57", "abgesagt", "Z, Rathaus", "Z, Uni");
+            TestApp.AssertInOrder(session.Run("tap ContentView.View.Extender"), "Richtung Uni", "23:57", "Z, Markt", "23:57", "abgesagt", "Z, Rathaus", "Z, Uni");
             Assert.DoesNotContain("Z, Markt", session.Run("tap ContentView.View.Extender"));
         }
 
         [Fact]
         public void BookingBoxCallsTheNumberWithoutSeparatorsAndOpensTheBookingLink()
         {
-            HostSession session = OpenDetail("b", "d", 8);
+            HostSession session = OpenDetail("b", "d", 8, "09:00");
 
             session.Run("tap ContentView.View.BookinPhone.Label.Phone");
             session.Run("tap Details und Anmeldung");
@@ -98,7 +81,7 @@ namespace ZenreVia.Tests
         [Fact]
         public void CarSharingButtonTriesTheAppThenTheStoreAndElseShowsTheSnackbarOnTheDetailPage()
         {
-            HostSession session = OpenDetail("c", "d", 8);
+            HostSession session = OpenDetail("c", "d", 8, "09:00");
             Assert.Contains("2 Fahrzeuge verfügbar", session.Run("show"));
             HostExternalApps.LaunchedLinks.Clear();
 
@@ -124,10 +107,10 @@ namespace ZenreVia.Tests
         [Fact]
         public void LegsBecomeRentalWalkConnectionAndStayInVehicleBlocks()
         {
-            HostSession session = OpenDetail("n", "a", 7);
+            HostSession session = OpenDetail("n", "a", 7, "08:00");
 
             string screen = session.Run("tap 200 m, 4 min");
-            AssertInOrder(screen, "08:00", "Z, Radplatz", "Leihrad", "[Ausleihe starten]",
+            TestApp.AssertInOrder(screen, "08:00", "Z, Radplatz", "Leihrad", "[Ausleihe starten]",
                 "08:10", "Z, Markt", "Fußweg", "200 m, 4 min", "Links abbiegen",
                 "08:15", "Z, Markt", "Richtung Rathaus",
                 "08:20", "Z, Rathaus", "Gleis 1", "Gesicherter Anschluss", "6 min",
@@ -136,7 +119,7 @@ namespace ZenreVia.Tests
                 "08:40", "Z, Hbf");
             Assert.Single(screen.Split('\n'), line => line.Contains("Z, Uni"));
 
-            AssertInOrder(session.Run("tap Ausleihe starten"), "== Fahrzeug wählen ==", "Z, Radplatz", "Weg 1", "Rad 7");
+            TestApp.AssertInOrder(session.Run("tap Ausleihe starten"), "== Fahrzeug wählen ==", "Z, Radplatz", "Weg 1", "Rad 7");
         }
     }
 }

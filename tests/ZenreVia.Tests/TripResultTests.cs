@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Com.Evletro.Common.Efa.Content;
 using Com.Evletro.Common.Efa.Server;
 using Com.Evletro.Common.Profile;
 using Com.Evletro.Common.Util;
@@ -29,25 +28,11 @@ namespace ZenreVia.Tests
             HostSession session = TestApp.Start(Journeys);
             foreach (var (key, value) in efaSettings)
                 ProfileManager.Instance.AddEfaSetting(key, value);
-            GlobalDataManager.Instance.SetGlobalValue("Origin", JourneyServer.Instance.GetStop(from));
-            GlobalDataManager.Instance.SetGlobalValue("Destination", JourneyServer.Instance.GetStop(to));
-            GlobalDataManager.Instance.SetGlobalValue("DateTimeSetting", new DateTimeSetting { Date = DateTime.Today, Time = new TimeSpan(22, 30, 0) });
+            TestApp.ChooseTrip(from, to, 22.5);
             return session;
         }
 
         private static string DayHeader(int days) => DateTime.Today.AddDays(days).ToString("ddd dd.MM.yyyy", Com.Evletro.Common.I18n.I18n.CULTURE);
-
-        // Each text is found after the one before it.
-        private static void AssertInOrder(string screen, params string[] texts)
-        {
-            int at = 0;
-            foreach (string text in texts)
-            {
-                int found = screen.IndexOf(text, at, StringComparison.Ordinal);
-                Assert.True(found >= 0, "'" + text + "' not found in order in:\n" + screen);
-                at = found + text.Length;
-            }
-        }
 
         private static int Rows(string screen, string time) => screen.Split('\n').Count(l => l.Trim() == time);
 
@@ -58,12 +43,12 @@ namespace ZenreVia.Tests
 
             string screen = session.Run("tap Verbindung suchen");
 
-            AssertInOrder(screen, "== Verbindungen ==", "Heute, " + DayHeader(0), "22:40", "22:42", "ab 2,90 €", "23:40", "+1 Tag",
+            TestApp.AssertInOrder(screen, "== Verbindungen ==", "Heute, " + DayHeader(0), "22:40", "22:42", "ab 2,90 €", "23:40", "+1 Tag",
                 "Morgen, " + DayHeader(1), "00:10", "21:40", "Alternative Verbindungen", "22:50", "kein Ticket erhältlich", "22:50");
             Assert.Null(session.LastError);
 
             screen = session.Run("tap Später");
-            AssertInOrder(screen, "Morgen, ", "00:10", "21:40", "22:40", "23:40", DayHeader(2), "00:10", "21:40", "Alternative Verbindungen");
+            TestApp.AssertInOrder(screen, "Morgen, ", "00:10", "21:40", "22:40", "23:40", DayHeader(2), "00:10", "21:40", "Alternative Verbindungen");
             Assert.Equal(2, Rows(screen, "21:40"));
 
             Assert.Contains("[Als Favorit gespeichert]", session.Run("tap TripResultPage.Toolbar.Favourite"));
@@ -80,12 +65,12 @@ namespace ZenreVia.Tests
 
             // Earlier: arriving by 22:59 today, the last four: yesterday 22:40 and 23:40, today 00:10 and 21:40.
             string screen = session.Run("tap Früher");
-            AssertInOrder(screen, DayHeader(-1), "22:40", "23:40", "Heute, ", "00:10", "21:40", "22:40", "23:40", "Morgen, ");
+            TestApp.AssertInOrder(screen, DayHeader(-1), "22:40", "23:40", "Heute, ", "00:10", "21:40", "22:40", "23:40", "Morgen, ");
             Assert.DoesNotContain("Alternative Verbindungen", screen);
 
             // First: from yesterday 00:00; yesterday's 22:40 and 23:40 are shown already.
             screen = session.Run("tap Erste");
-            AssertInOrder(screen, DayHeader(-1), "00:10", "21:40", "22:40", "23:40", "Heute, ");
+            TestApp.AssertInOrder(screen, DayHeader(-1), "00:10", "21:40", "22:40", "23:40", "Heute, ");
             Assert.Equal(2, Rows(screen, "22:40"));
             Assert.Equal(3, Rows(screen, "00:10"));
 
@@ -106,9 +91,10 @@ namespace ZenreVia.Tests
                 ("true", "-1", true, true),
                 ("true", "VRNnextbike", false, true),
             };
-            foreach (var c in cases)
+            for (int i = 0; i < cases.Length; i++)
             {
-                HostSession session = StartAndChoose("a", "b");
+                var c = cases[i];
+                TestApp.Start(Journeys);
                 if (c.use != null)
                     ProfileManager.Instance.AddEfaSetting("useBikeSharing", c.use);
                 if (c.provider != null)
@@ -117,6 +103,9 @@ namespace ZenreVia.Tests
                     ProfileManager.Instance.AddAppSetting("BikeSharingProvider_DefaultFilter", "true");
 
                 Assert.Equal(c.enabled, ModeSharingManager.Instance.BikesEnabled);
+                // The request itself once each way: with bikes off (the first case) and on (the last).
+                if (i != 0 && i != cases.Length - 1)
+                    continue;
                 TripPageController controller = TripPageController.CreateInstance();
                 await controller.RequestTrips(JourneyServer.Instance.GetStop("a"), JourneyServer.Instance.GetStop("b"), DateTime.Today.AddHours(22.5), true);
                 Assert.Equal(c.enabled, controller.ActiveTripResults.TripItems.Any(vm => vm.Trip.Category == "BIKESHARING"));

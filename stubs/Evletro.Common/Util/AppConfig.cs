@@ -14,14 +14,15 @@ namespace Com.Evletro.Common.Util.Config
 
     public class RealtimeDisplayConfig
     {
-        public TimeDisplayType TimeDisplayType { get; set; } = TimeDisplayType.PLANNED;
-        public Color DelayColorDelayed { get; set; } = Color.Red;
-        public Color DelayColorOnTime { get; set; } = Color.Green;
+        public TimeDisplayType TimeDisplayType { get; set; }
+        public Color DelayColorDelayed { get; set; }
+        public Color DelayColorOnTime { get; set; }
     }
 }
 
 namespace Com.Evletro.Common.Util
 {
+    /// <summary>The app's config sets every value the code reads.</summary>
     public class AppConfig
     {
         public static AppConfig Instance { get; private set; }
@@ -31,9 +32,9 @@ namespace Com.Evletro.Common.Util
             Instance = config;
         }
 
-        public RealtimeDisplayConfig Departures_RealtimeDisplayConfig { get; protected set; } = new RealtimeDisplayConfig();
-        public RealtimeDisplayConfig Trips_RealtimeDisplayConfig { get; protected set; } = new RealtimeDisplayConfig();
-        public TicketingCustomizer Ticketing_Customizer { get; protected set; } = new TicketingCustomizer();
+        public RealtimeDisplayConfig Departures_RealtimeDisplayConfig { get; protected set; }
+        public RealtimeDisplayConfig Trips_RealtimeDisplayConfig { get; protected set; }
+        public TicketingCustomizer Ticketing_Customizer { get; protected set; }
         public bool TripOverview_SortITLast { get; protected set; }
         public bool Departures_SuppressDepArrChoice { get; protected set; }
         public bool DepartureCalculation_StartAutomatically { get; protected set; }
@@ -45,7 +46,7 @@ namespace Com.Evletro.Common.Util
         public bool TripView_ShowTicketButton { get; protected set; }
         public int TripView_MaxMotDescriptionLength { get; protected set; }
         public List<int> TripEvents_ForceShortLineNameForMOTs { get; protected set; }
-        public List<string> Booking_AddBookingText_MatchList { get; protected set; } = new List<string>();
-        public Dictionary<string, string> ModeSharing_Additional_Provider_AGB { get; protected set; } = new Dictionary<string, string>();
+        public List<string> Booking_AddBookingText_MatchList { get; protected set; }
+        public Dictionary<string, string> ModeSharing_Additional_Provider_AGB { get; protected set; }
     }
 }

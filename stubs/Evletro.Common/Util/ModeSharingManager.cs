@@ -14,7 +14,8 @@ namespace Com.Evletro.Common.Util
         /// <summary>The app's mode-sharing manager, found by the resolver.</summary>
         public static ModeSharingManager Instance => _instance ?? (_instance = InstanceResolver.Create<ModeSharingManager>());
 
-        public virtual bool BikesEnabled => GetSelectedProviderIds("BikeSharingProvider").First() != "-1";
+        /// <summary>Whether bike sharing is on; the app's manager decides.</summary>
+        public virtual bool BikesEnabled => false;
 
         /// <summary>The provider ids stored comma-separated in the EFA setting providerKey; "-1" when none is chosen.</summary>
         protected List<string> GetSelectedProviderIds(string providerKey)

@@ -118,13 +118,13 @@ namespace Com.Evletro.Common.Views
         }
     }
 
-    /// <summary>Lays its children out in rows (or columns) and wraps to the next one when the space runs out.</summary>
+    /// <summary>Lays its children out in rows and wraps to the next row when the space runs out.</summary>
     public class WrapLayout : Layout<View>
     {
-        public StackOrientation Orientation { get; set; } = StackOrientation.Horizontal;
+        /// <summary>The app lays out rows only (Horizontal).</summary>
+        public StackOrientation Orientation { get; set; }
         public bool StretchChildren { get; set; }
         public double VerticalSpacing { get; set; }
-        public double HorizontalSpacing { get; set; }
 
         protected override SizeRequest OnMeasure(double widthConstraint, double heightConstraint)
         {
@@ -151,7 +151,7 @@ namespace Com.Evletro.Common.Views
                 }
                 if (place)
                     LayoutChildIntoBoundingRegion(child, new Rectangle(x0 + x, y0 + y, StretchChildren ? width : size.Width, size.Height));
-                x += size.Width + HorizontalSpacing;
+                x += size.Width;
                 rowHeight = Math.Max(rowHeight, size.Height);
             }
             return y + rowHeight;

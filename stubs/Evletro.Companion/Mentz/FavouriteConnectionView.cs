@@ -10,14 +10,7 @@ namespace Mentz.Companion.Efa.Views.Trips
             Init();
         }
 
-        protected virtual void Init()
-        {
-            var origin = new Label();
-            origin.SetBinding(Label.FormattedTextProperty, "OriginText");
-            var destination = new Label();
-            destination.SetBinding(Label.FormattedTextProperty, "DestinationText");
-            Children.Add(origin, 0, 0);
-            Children.Add(destination, 0, 1);
-        }
+        /// <summary>The app lays out the connection.</summary>
+        protected virtual void Init() { }
     }
 }

@@ -83,11 +83,8 @@ namespace Mentz.Companion.Template.Page
             set { _ticket = value; ShowTicket(value); }
         }
 
-        protected virtual View CreatePageLayout()
-        {
-            _productName = new Label();
-            return _productName;
-        }
+        /// <summary>The app's layout; it creates _productName and whichever other fields it shows.</summary>
+        protected virtual View CreatePageLayout() => null;
 
         protected override void OnAppearing()
         {

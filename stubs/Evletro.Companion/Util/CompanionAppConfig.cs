@@ -12,7 +12,7 @@ namespace Com.Evletro.Companion.Util
 
         public OpenUriHelper OpenUriHelper { get; protected set; } = new OpenUriHelper();
         public RealtimeCustomizer RealtimeCustomizer { get; protected set; } = new RealtimeCustomizer();
-        public TripViewCustomiser TripView_Customiser { get; protected set; } = new TripViewCustomiser();
+        public TripViewCustomiser TripView_Customiser { get; protected set; }
     }
 
     public class OpenUriHelper

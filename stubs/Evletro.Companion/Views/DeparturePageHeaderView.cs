@@ -34,43 +34,19 @@ namespace Com.Evletro.Companion.Views
         public static DeparturePageHeaderView CreateInstance(DeparturePageType departurePageType, bool enableDepartureFilterLayout)
             => InstanceResolver.Create<DeparturePageHeaderView>(departurePageType, enableDepartureFilterLayout);
 
-        /// <summary>Where the result page puts the filters; null unless the layout creates it.</summary>
+        /// <summary>Where the result page puts the filters; null unless the app's layout creates it.</summary>
         public WrapLayout DepartureFilterLayout { get; set; }
         public OdvInputView DeparturePointInput { get; set; }
 
-        protected virtual void Init()
-        {
-            _dateTimeButton = DateTimeButton.CreateInstance();
-            Children.Add(GetDeparturePointView(), 0, 0);
-            Children.Add(_dateTimeButton, 0, 1);
-            Children.Add(GetSearchView(), 1, 1);
-            if (_enableDepartureFilterLayout)
-            {
-                DepartureFilterLayout = new WrapLayout();
-                Children.Add(DepartureFilterLayout, 0, 2);
-            }
-        }
+        /// <summary>
+        /// The app lays out the header: DeparturePointInput, _dateTimeButton, the search (input page) or refresh
+        /// (result page) control and, when enabled, DepartureFilterLayout.
+        /// </summary>
+        protected virtual void Init() { }
 
-        protected virtual View GetDeparturePointView()
-        {
-            DeparturePointInput = new OdvInputView(OdvInputView.OdvInputType.ORIGIN);
-            DeparturePointInput.OnClick += DeparturePointInput_OnClick;
-            return DeparturePointInput;
-        }
+        protected virtual View GetDeparturePointView() => null;
 
-        /// <summary>The search control: opens the results once a departure point is chosen.</summary>
-        protected virtual View GetSearchView()
-        {
-            var search = new Image { Source = ImageSource.FromFile("toolbar_search") };
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) =>
-            {
-                if (GlobalDataManager.Instance.HasGlobalValue("DeparturePoint"))
-                    Navigation.PushAsync(new DepartureResultPage());
-            };
-            search.GestureRecognizers.Add(tap);
-            return search;
-        }
+        protected virtual View GetSearchView() => null;
 
         /// <summary>Shows the chosen departure point (kept under "DeparturePoint") and date/time.</summary>
         public void RefreshContent()

@@ -17,30 +17,26 @@ namespace Com.Evletro.Companion.Views
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(OdvInputView), Color.Black);
 
         private readonly Label _label = new Label();
-        private readonly Image _currentPositionImage = new Image { Source = ImageSource.FromFile("current_position"), IsVisible = false };
 
         public event EventHandler OnClick;
-        public event EventHandler OnCurrentPositionClick;
+
+        /// <summary>The device's position is not available on this platform (the app hides its image), so this never fires.</summary>
+        public event EventHandler OnCurrentPositionClick { add { } remove { } }
 
         public OdvInputView(OdvInputType type)
         {
-            Type = type;
             _label.SetBinding(Label.TextColorProperty, new Binding(nameof(TextColor), source: this));
             var tap = new TapGestureRecognizer();
             tap.Tapped += (sender, e) => SendClicked();
             _label.GestureRecognizers.Add(tap);
-            var positionTap = new TapGestureRecognizer();
-            positionTap.Tapped += (sender, e) => OnCurrentPositionClick?.Invoke(this, EventArgs.Empty);
-            _currentPositionImage.GestureRecognizers.Add(positionTap);
-            Content = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { _label, _currentPositionImage } };
+            Content = _label;
             SetBinding(BackgroundColorProperty, new Binding(nameof(InputBackgroundColor), source: this));
         }
 
-        public OdvInputType Type { get; }
-
         public string Text { get => _label.Text; set => _label.Text = value; }
 
-        public bool CurrentPositionImageVisible { get => _currentPositionImage.IsVisible; set => _currentPositionImage.IsVisible = value; }
+        /// <summary>Whether the current-position image shows; the app always hides it.</summary>
+        public bool CurrentPositionImageVisible { get; set; }
 
         public Color InputBackgroundColor { get => (Color)GetValue(InputBackgroundColorProperty); set => SetValue(InputBackgroundColorProperty, value); }
         public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
@@ -53,17 +49,9 @@ namespace Com.Evletro.Companion.Views
     public class DateTimeButton : ContentView
     {
         protected DateTimeSetting _dts;
-        private readonly Label _label;
 
         public DateTimeButton()
         {
-            if (GetType() == typeof(DateTimeButton))
-            {
-                _label = new Label();
-                var tap = new TapGestureRecognizer();
-                tap.Tapped += Button_Tapped;
-                _label.GestureRecognizers.Add(tap);
-            }
             Init();
             RefreshButtonContent();
         }
@@ -75,16 +63,11 @@ namespace Com.Evletro.Companion.Views
         public Color TextColor { get; set; }
         public bool IsDepArrChoiceEnabled { get; set; } = true;
 
-        protected virtual void Init()
-        {
-            Content = _label;
-        }
+        // The app builds the button (its tap calls Button_Tapped) and shows the setting ("DateTimeSetting") in it.
 
-        public virtual void RefreshButtonContent()
-        {
-            _dts = (DateTimeSetting)GlobalDataManager.Instance.GetGlobalValue("DateTimeSetting");
-            _label.Text = GetIsDepartureText() + " " + (_dts?.Date.HasValue == true ? _dts.DateTime.ToString("g", Common.I18n.I18n.CULTURE) : Common.I18n.I18n.Get("Now"));
-        }
+        protected virtual void Init() { }
+
+        public virtual void RefreshButtonContent() { }
 
         /// <summary>"Abfahrt" or "Ankunft", as the setting says.</summary>
         protected string GetIsDepartureText()

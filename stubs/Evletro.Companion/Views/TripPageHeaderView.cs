@@ -2,7 +2,6 @@
 using System;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Util;
-using Com.Evletro.Common.Views;
 using Com.Evletro.Companion.Template.Page;
 using Com.Evletro.Companion.ViewModels.Point;
 using Xamarin.Forms;
@@ -20,7 +19,6 @@ namespace Com.Evletro.Companion.Views
         private readonly string _originHint, _destinationHint;
 
         public event EventHandler SearchClicked;
-        public event EventHandler RefreshClicked;
 
         public TripPageHeaderView(TripPageType tripPageType)
         {
@@ -37,27 +35,10 @@ namespace Com.Evletro.Companion.Views
         public OdvInputView OriginPointInput { get; set; }
         public OdvInputView DestinationPointInput { get; set; }
 
-        protected virtual void Init()
-        {
-            OriginPointInput = new OdvInputView(OdvInputView.OdvInputType.ORIGIN);
-            OriginPointInput.OnClick += OriginInput_OnClick;
-            DestinationPointInput = new OdvInputView(OdvInputView.OdvInputType.DESTINATION);
-            DestinationPointInput.OnClick += DestinationInput_OnClick;
-            Children.Add(OriginPointInput, 0, 0);
-            Children.Add(DestinationPointInput, 0, 1);
-            _dateTimeButton = DateTimeButton.CreateInstance();
-            _dateTimeButton.Purpose = DateTimePickerPage.Purpose.TRIP_SEARCH;
-            Children.Add(_dateTimeButton, 0, 2);
-        }
+        /// <summary>The app lays out the header: the point inputs, _dateTimeButton, the swap and search controls.</summary>
+        protected virtual void Init() { }
 
-        protected virtual View GetRefreshView()
-        {
-            var refresh = new Label { Text = "⟳" };
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += Refresh_Tapped;
-            refresh.GestureRecognizers.Add(tap);
-            return refresh;
-        }
+        protected virtual View GetRefreshView() => null;
 
         /// <summary>Shows the chosen points (kept under "Origin" and "Destination"), else the hints, and the date/time.</summary>
         public void RefreshContent()
@@ -70,11 +51,7 @@ namespace Com.Evletro.Companion.Views
         /// <summary>The chosen point's name as the app's point view model words it.</summary>
         private static string PointText(string key)
         {
-            if (!(GlobalDataManager.Instance.GetGlobalValue(key) is Odv point))
-                return null;
-            OdvViewModel viewModel = InstanceResolver.Create<OdvViewModel>();
-            viewModel.Odv = point;
-            return viewModel.NameText;
+            return GlobalDataManager.Instance.GetGlobalValue(key) is Odv point ? OdvViewModel.CreateInstance(point).NameText : null;
         }
 
         protected void OriginInput_OnClick(object sender, EventArgs e)
@@ -107,7 +84,10 @@ namespace Com.Evletro.Companion.Views
         {
         }
 
-        protected void Refresh_Tapped(object sender, EventArgs e) => RefreshClicked?.Invoke(this, EventArgs.Empty);
+        /// <summary>The trip search has nothing to refresh.</summary>
+        protected void Refresh_Tapped(object sender, EventArgs e)
+        {
+        }
 
         protected void InvokeSearchClicked() => SearchClicked?.Invoke(this, EventArgs.Empty);
     }

@@ -29,30 +29,15 @@ namespace Com.Evletro.Companion.Views
             set { _areButtonsVisible = value; OnPropertyChanged(); }
         }
 
-        protected virtual void InitLayout()
-        {
-        }
+        // The app lays out the bar; its options call the *_Tapped handlers.
 
-        protected virtual void InitContent()
-        {
-            SetSelectionView();
-            SetPullHandlerView();
-            Children.Add(GetEarlierView(), 0, 0);
-            Children.Add(GetLaterView(), 1, 0);
-        }
+        protected virtual void InitLayout() { }
 
-        protected virtual View GetEarlierView() => OptionLabel("<", Earlier_Tapped);
+        protected virtual void InitContent() { }
 
-        protected virtual View GetLaterView() => OptionLabel(">", Later_Tapped);
+        protected virtual View GetEarlierView() => null;
 
-        private static View OptionLabel(string text, EventHandler tapped)
-        {
-            var label = new Label { Text = text };
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += tapped;
-            label.GestureRecognizers.Add(tap);
-            return label;
-        }
+        protected virtual View GetLaterView() => null;
 
         /// <summary>On a phone this marks the chosen option; the bar here has no selection state.</summary>
         protected void SetSelectionView()

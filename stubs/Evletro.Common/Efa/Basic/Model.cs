@@ -24,7 +24,6 @@ namespace Com.Evletro.Common.Efa.Basic
         /// <summary>"veryLow", "low", "normal", "high" or "veryHigh".</summary>
         public string Priority { get; set; }
         public DateTime? ValidFrom { get; set; }
-        public DateTime? ValidTo { get; set; }
 
         private static readonly string[] Levels = { "veryLow", "low", "normal", "high", "veryHigh" };
 
@@ -61,8 +60,8 @@ namespace Com.Evletro.Common.Efa.Basic
         public string PlatformString { get; set; }
         public long PlannedTime { get; set; } = -1;
         public long RealTime { get; set; } = -1;
+        /// <summary>double.MinValue: the point has no position.</summary>
         public double CoordX { get; set; } = double.MinValue;
-        public double CoordY { get; set; } = double.MinValue;
         public CoordInfoDetail CoordInfoDetail { get; set; }
         public AdditionalStopInfo AdditionalStopInfo { get; set; }
         public string ForeignKey { get; set; }
@@ -85,18 +84,14 @@ namespace Com.Evletro.Common.Efa.Basic
 
     public class Vehicle
     {
-        public string Type { get; set; }
         public string Name { get; set; }
     }
 
-    /// <summary>A car or bike sharing provider: its app's store entries and app link.</summary>
+    /// <summary>A car or bike sharing provider: its app's store entries.</summary>
     public class ModeSharingProvider
     {
-        public string Id { get; set; }
-        public string Name { get; set; }
         public string StoreUrl_Android { get; set; }
         public string StoreUrl_Ios { get; set; }
-        public string AppLink { get; set; }
     }
 
     public class AdditionalStopInfo

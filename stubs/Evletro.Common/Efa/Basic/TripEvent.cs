@@ -30,18 +30,13 @@ namespace Com.Evletro.Common.Efa.Basic
     /// </summary>
     public class TripEvent
     {
-        /// <summary>What the traveller does at the event.</summary>
+        /// <summary>What the traveller does at the event, as far as the app asks: other, leaving the vehicle, or walking on
+        /// after leaving it (or the origin).</summary>
         public enum Action
         {
-            BOARDING,
-            DRIVING,
-            PASSING,
+            OTHER,
             EXIT_VEHICLE,
-            /// <summary>On foot: having left the vehicle (or the origin) and walking on.</summary>
-            ALIGHTING,
-            WAITING,
-            TURNING,
-            ARRIVING
+            ALIGHTING
         }
 
         public TripEventType Type { get; set; }
@@ -206,19 +201,12 @@ namespace Com.Evletro.Common.Efa.Basic
         {
             switch (type)
             {
-                case TripEventType.ENTER_VEHICLE:
-                case TripEventType.CONNECTION_INFO_97: return Action.BOARDING;
-                case TripEventType.ENTER_DRIVING: return Action.DRIVING;
-                case TripEventType.PASS_THROUGH_STOP_VEHICLE: return Action.PASSING;
                 case TripEventType.START_WALK:
                 case TripEventType.EXIT_VEHICLE_AND_WALK:
                 case TripEventType.WALK: return Action.ALIGHTING;
-                case TripEventType.CONNECTION_INFO_98:
-                case TripEventType.WAIT: return Action.WAITING;
-                case TripEventType.TURN_DIRECTION: return Action.TURNING;
-                case TripEventType.END_WALK_AND_REACHED_DESTINATION:
-                case TripEventType.EXIT_VEHICLE_AND_REACHED_DESTINATION: return Action.ARRIVING;
-                default: return Action.EXIT_VEHICLE;
+                case TripEventType.EXIT_VEHICLE:
+                case TripEventType.EDGE: return Action.EXIT_VEHICLE;
+                default: return Action.OTHER;
             }
         }
     }

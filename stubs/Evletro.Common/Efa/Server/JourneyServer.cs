@@ -42,15 +42,10 @@ namespace Com.Evletro.Common.Efa.Server
                 {
                     string path = DataFile;
                     if (_instance == null || _instance._path != path)
-                        _instance = string.IsNullOrEmpty(path) ? new JourneyServer(path, "{}") : Load(path);
+                        _instance = new JourneyServer(path, string.IsNullOrEmpty(path) ? "{}" : File.ReadAllText(path));
                     return _instance;
                 }
             }
-        }
-
-        public static JourneyServer Load(string path)
-        {
-            return new JourneyServer(path, File.ReadAllText(path));
         }
 
         private JourneyServer(string path, string json)
@@ -150,27 +145,19 @@ namespace Com.Evletro.Common.Efa.Server
         }
 
         /// <summary>The lines that carry disruption notes, with those notes.</summary>
-        public Dictionary<Line, List<Note>> GetDisruptions()
-        {
-            var result = new Dictionary<Line, List<Note>>();
-            foreach (var l in Arr(_root, "lines"))
-            {
-                var notes = Notes(l, "disruptions");
-                if (notes.Count > 0)
-                    result[MakeLine(l)] = notes;
-            }
-            return result;
-        }
+        public Dictionary<Line, List<Note>> GetDisruptions() => LinesWith("disruptions");
 
         /// <summary>The lines that carry disruption reports, with those reports.</summary>
-        public Dictionary<Line, List<Note>> GetDisruptionReports()
+        public Dictionary<Line, List<Note>> GetDisruptionReports() => LinesWith("reports");
+
+        private Dictionary<Line, List<Note>> LinesWith(string field)
         {
             var result = new Dictionary<Line, List<Note>>();
             foreach (var l in Arr(_root, "lines"))
             {
-                var reports = Notes(l, "reports");
-                if (reports.Count > 0)
-                    result[MakeLine(l)] = reports;
+                var notes = Notes(l, field);
+                if (notes.Count > 0)
+                    result[MakeLine(l)] = notes;
             }
             return result;
         }
@@ -180,14 +167,7 @@ namespace Com.Evletro.Common.Efa.Server
             var p = Arr(_root, "providers").FirstOrDefault(e => Str(e, "id") == id);
             if (p.ValueKind != JsonValueKind.Object)
                 return null;
-            return new ModeSharingProvider
-            {
-                Id = Str(p, "id"),
-                Name = Str(p, "name"),
-                StoreUrl_Android = Str(p, "storeUrlAndroid"),
-                StoreUrl_Ios = Str(p, "storeUrlIos"),
-                AppLink = Str(p, "appLink")
-            };
+            return new ModeSharingProvider { StoreUrl_Android = Str(p, "storeUrlAndroid"), StoreUrl_Ios = Str(p, "storeUrlIos") };
         }
 
         private Trip MakeTrip(JsonElement t, List<JsonElement> legs, DateTime day, int shift)
@@ -243,17 +223,14 @@ namespace Com.Evletro.Common.Efa.Server
             var odv = new Odv { Id = id, Name = Str(s, "name"), PlaceName = Str(s, "place"), Type = Str(s, "type") ?? "stop" };
             var coord = Arr(s, "coord").ToList();
             if (coord.Count == 2)
-            {
                 odv.CoordX = coord[0].GetDouble();
-                odv.CoordY = coord[1].GetDouble();
-            }
             if (s.TryGetProperty("station", out var st))
             {
                 var station = new Station { Address = Str(st, "address") };
                 if (st.TryGetProperty("freeVehicles", out var free))
                     foreach (var f in free.EnumerateObject())
                         station.FreeVehicles[f.Name] = f.Value.ValueKind == JsonValueKind.Number ? f.Value.GetInt32() : (int?)null;
-                station.Vehicles = Arr(st, "vehicles").Select(v => new Vehicle { Type = Str(v, "type"), Name = Str(v, "name") }).ToList();
+                station.Vehicles = Arr(st, "vehicles").Select(v => new Vehicle { Name = Str(v, "name") }).ToList();
                 odv.CoordInfoDetail = new CoordInfoDetail { ProviderID = Str(st, "provider"), Station = station };
                 odv.ForeignKey = id;
             }
@@ -293,8 +270,7 @@ namespace Com.Evletro.Common.Efa.Server
                 Header = Str(n, "header"),
                 Text = Str(n, "text"),
                 Priority = Str(n, "priority") ?? "normal",
-                ValidFrom = When(Str(n, "validFrom")),
-                ValidTo = When(Str(n, "validTo"))
+                ValidFrom = When(Str(n, "validFrom"))
             }).ToList();
         }
 

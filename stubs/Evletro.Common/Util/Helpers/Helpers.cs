@@ -13,11 +13,8 @@ namespace Com.Evletro.Common.Util.Helpers
         // -1 is the model's "no time" (an unmonitored realtime); like any stamp before the first it means the first moment.
         private static DateTime ToDateTime(long stamp) => new DateTime(Math.Max(0, stamp) * 10000);
 
-        /// <summary>The time of day as "HH:mm" (24 hours when use24Hours, else "h:mm tt").</summary>
-        public static string GetTimeString(long stamp, bool use24Hours)
-        {
-            return GetTimeString(stamp, use24Hours ? "HH:mm" : "h:mm tt");
-        }
+        /// <summary>The time of day as "HH:mm"; the app asks for 24 hours only (use24Hours true).</summary>
+        public static string GetTimeString(long stamp, bool use24Hours) => GetTimeString(stamp, "HH:mm");
 
         public static string GetTimeString(long stamp, string format)
         {

@@ -114,19 +114,7 @@ namespace Com.Evletro.Companion.Controller.Page
 
         private static DateTime ToDateTime(long stamp) => new DateTime(stamp * 10000);
 
-        protected virtual void AddViewModelsToCollection(string key, List<TripViewModel> tripViewModelList)
-        {
-            lock (_lock)
-            {
-                if (!TripResults.ContainsKey(key))
-                    TripResults.Add(key, new TripResultViewModelCollection(null, null));
-                TripResults[key].AddOrdered(tripViewModelList);
-                if (key.Equals(GetActiveTripCategoryKey()))
-                {
-                    ActiveTripResults = TripResults[key];
-                    ControllerListener?.OnCommandTriggered(this, new EvletroCommand(EvletroCommandAction.NEW_TRIP_RESULTS));
-                }
-            }
-        }
+        /// <summary>The app files each category's answer into TripResults and sets ActiveTripResults.</summary>
+        protected virtual void AddViewModelsToCollection(string key, List<TripViewModel> tripViewModelList) { }
     }
 }

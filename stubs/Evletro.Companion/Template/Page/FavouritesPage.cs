@@ -73,9 +73,7 @@ namespace Com.Evletro.Companion.Template.Page
                 FavouriteOdv favourite = stops[i];
                 var row = InstanceResolver.Create<FavoriteOdvView>();
                 row.AutomationId = "FavouritesPage.Stop." + i;
-                var model = InstanceResolver.Create<OdvViewModel>();
-                model.Odv = favourite.Point;
-                row.BindingContext = model;
+                row.BindingContext = OdvViewModel.CreateInstance(favourite.Point);
                 var tap = new TapGestureRecognizer();
                 tap.Tapped += (sender, e) => OpenDepartures(favourite);
                 row.GestureRecognizers.Add(tap);

@@ -30,9 +30,6 @@ namespace Com.Evletro.Companion.Template.Page
             };
         }
 
-        /// <summary>The flyout's content: the menu entries, then the personal area cards.</summary>
-        protected StackLayout Menu => _menu;
-
         /// <summary>
         /// Rebuilds the personal area from the profile: the app's card per favourite stop with its
         /// next departures, then the app's card for disruptions on the favourite lines.

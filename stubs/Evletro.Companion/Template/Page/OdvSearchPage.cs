@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Efa.Server;
-using Com.Evletro.Common.Profile;
 using Com.Evletro.Common.Util;
 using Com.Evletro.Companion.Efa.Views.Point;
 using Com.Evletro.Companion.ViewModels.Point;
@@ -39,16 +38,9 @@ namespace Com.Evletro.Companion.Template.Page
             Content = new StackLayout { Children = { entry, _chosen, _results } };
         }
 
-        private static OdvViewModel ViewModel(Odv odv)
-        {
-            OdvViewModel viewModel = InstanceResolver.Create<OdvViewModel>();
-            viewModel.Odv = odv;
-            return viewModel;
-        }
-
         private void Search(string text)
         {
-            var found = JourneyServer.Instance.FindStops(text).Select(ViewModel).ToList();
+            var found = JourneyServer.Instance.FindStops(text).Select(OdvViewModel.CreateInstance).ToList();
             _results.ItemsSource = found;
             _chosen.IsVisible = found.Count == 0;
         }
@@ -66,7 +58,8 @@ namespace Com.Evletro.Companion.Template.Page
             if (!(GlobalDataManager.Instance.GetGlobalValue(_globalKey) is Odv odv))
                 return;
             OdvView view = InstanceResolver.Create<OdvView>();
-            view.BindingContext = ViewModel(odv);
+            OdvViewModel model = OdvViewModel.CreateInstance(odv);
+            view.BindingContext = model;
             var keep = new TapGestureRecognizer();
             keep.Tapped += (s, e) => Choose(odv);
             view.GestureRecognizers.Add(keep);
@@ -76,12 +69,11 @@ namespace Com.Evletro.Companion.Template.Page
                 GlobalDataManager.Instance.SetGlobalValue("DeparturePoint", odv);
                 Navigation.PushAsync(new DepartureResultPage());
             })));
-            if (!ProfileManager.Instance.FavouriteOdvs.Any(f => f.Point?.Id == odv.Id))
+            if (!model.IsFavourite)
             {
                 options.Children.Add(Option("favourite", new Command(() =>
                 {
-                    ProfileManager.Instance.FavouriteOdvs.Add(new FavouriteOdv { Point = odv });
-                    ProfileManager.Instance.Save();
+                    model.FavouriteClickCommand.Execute(null);
                     ShowChosen();
                 })));
             }

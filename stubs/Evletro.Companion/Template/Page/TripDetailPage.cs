@@ -22,7 +22,6 @@ namespace Com.Evletro.Companion.Template.Page
         public TripDetailPage(Trip trip)
         {
             Title = Common.I18n.I18n.Get("TripDetailPage_Title");
-            Trip = trip;
             var overview = (TripViewModel)InstanceResolver.Create(typeof(TripViewModel), "TripDetailOverviewViewModel", trip, null);
             Layout<View> tickets = overview.ShowTickets ? overview.TicketInfoLayout : null;
             if (tickets != null)
@@ -31,8 +30,6 @@ namespace Com.Evletro.Companion.Template.Page
                 _events.Children.Add(_views[tripEvent] = CreateView(tripEvent));
             Content = new ScrollView { Content = _events };
         }
-
-        public Trip Trip { get; }
 
         private View CreateView(TripEvent tripEvent)
         {

@@ -33,17 +33,14 @@ namespace Com.Evletro.Companion.ViewModels.Departures
         public DepartureViewType ViewType { get; }
         public Departure Departure { get; }
 
-        protected long DelayMinutes => Departure == null || !Departure.IsRealtimeMonitored ? 0
-            : DateTimeHelper.GetMinutes(Departure.RealtimeDepartureTime - Departure.PlannedDepartureTime);
-
         public string PlannedDepartureTime => Departure == null ? null : DateTimeHelper.GetTimeString(Departure.PlannedDepartureTime, true);
 
         public bool IsDelayLabelVisible => Departure != null && Departure.IsRealtimeMonitored && !Departure.IsCanceled;
 
-        public virtual string DelayLabelText => (DelayMinutes >= 0 ? "+" : "") + DelayMinutes;
+        // The app's view models word and colour the delay.
+        public virtual string DelayLabelText => null;
 
-        public virtual Color DelayLabelTextColor => DelayMinutes > 0 ? AppConfig.Instance.Departures_RealtimeDisplayConfig.DelayColorDelayed
-            : AppConfig.Instance.Departures_RealtimeDisplayConfig.DelayColorOnTime;
+        public virtual Color DelayLabelTextColor => default;
 
         /// <summary>True when the departure is on another day than the searched one.</summary>
         public bool IsDifferentDate

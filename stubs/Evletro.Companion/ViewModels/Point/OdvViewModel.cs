@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Input;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Profile;
+using Com.Evletro.Common.Util;
 using Com.Evletro.Common.Util.Helpers;
 using Com.Evletro.Common.ViewModels;
 using Xamarin.Forms;
@@ -11,6 +12,14 @@ namespace Com.Evletro.Companion.ViewModels.Point
 {
     public class OdvViewModel : ViewModel
     {
+        /// <summary>The app's view model of the point, found by the resolver.</summary>
+        public static OdvViewModel CreateInstance(Odv odv)
+        {
+            OdvViewModel viewModel = InstanceResolver.Create<OdvViewModel>();
+            viewModel.Odv = odv;
+            return viewModel;
+        }
+
         public Odv Odv { get; set; }
         public bool ShowHorizontalSeparator { get; set; } = true;
 
@@ -18,7 +27,10 @@ namespace Com.Evletro.Companion.ViewModels.Point
         public virtual string PlaceNameText => Odv?.PlaceName;
         public virtual bool OdvPlaceNameVisible => !string.IsNullOrEmpty(PlaceNameText);
 
-        public ImageSource IconSource => ImageHelper.GetImageSource(Odv?.Type == "stop" ? "mot_0" : "odv_" + Odv?.Type);
+        public ImageSource IconSource => IconOf(Odv);
+
+        /// <summary>A stop's mode icon; other points (addresses, stations) by their type.</summary>
+        public static ImageSource IconOf(Odv point) => ImageHelper.GetImageSource(point?.Type == "stop" ? "mot_0" : "odv_" + point?.Type);
 
         public string DistanceFromCurrentPositionText => "";
 

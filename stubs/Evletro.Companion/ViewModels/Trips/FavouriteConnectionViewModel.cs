@@ -1,9 +1,9 @@
 // Stands in for the vendor framework library: the view model of a favourite connection.
 using System.Windows.Input;
-using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Profile;
 using Com.Evletro.Common.Util.Helpers;
 using Com.Evletro.Common.ViewModels;
+using Com.Evletro.Companion.ViewModels.Point;
 using Xamarin.Forms;
 
 namespace Com.Evletro.Companion.ViewModels.Trips
@@ -25,12 +25,13 @@ namespace Com.Evletro.Companion.ViewModels.Trips
         public string LabelText => null;
         public bool IsLabelTextVisible => !string.IsNullOrEmpty(LabelText);
 
-        public ImageSource OriginIconSource => IconOf(FavouriteConnection.Origin);
-        public ImageSource DestinationIconSource => IconOf(FavouriteConnection.Destination);
+        public ImageSource OriginIconSource => OdvViewModel.IconOf(FavouriteConnection.Origin);
+        public ImageSource DestinationIconSource => OdvViewModel.IconOf(FavouriteConnection.Destination);
 
-        public virtual FormattedString OriginText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Origin?.FullName } } };
-        public virtual FormattedString DestinationText => new FormattedString { Spans = { new Span { Text = FavouriteConnection.Destination?.FullName } } };
-        public virtual FormattedString ViaText => IsViaVisible ? new FormattedString { Spans = { new Span { Text = FavouriteConnection.Vias[0].Point.FullName } } } : null;
+        // The app's view model words the points.
+        public virtual FormattedString OriginText => null;
+        public virtual FormattedString DestinationText => null;
+        public virtual FormattedString ViaText => null;
 
         public bool IsFavourite => ProfileManager.Instance.FavouriteConnections.Contains(FavouriteConnection);
         public bool IsFavouriteIconVisible => true;
@@ -44,8 +45,5 @@ namespace Com.Evletro.Companion.ViewModels.Trips
             ProfileManager.Instance.Save();
             OnPropertyChanged(nameof(FavouriteIconSource));
         });
-
-        // A stop's mode icon; other points (addresses, stations) by their type, as in the stop search.
-        private static ImageSource IconOf(Odv point) => ImageHelper.GetImageSource(point == null || point.Type == "stop" ? "mot_0" : "odv_" + point.Type);
     }
 }

@@ -1,7 +1,6 @@
 // Stands in for the vendor framework library: the view models of trip results and favourite connections.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows.Input;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Page;
@@ -39,7 +38,7 @@ namespace Com.Evletro.Companion.ViewModels.Trips
 
         public virtual Layout<View> TicketInfoLayout => AppConfig.Instance.Ticketing_Customizer.GetTicketInfoForTripOverview(Trip, TicketButtonClickedCommand);
 
-        public virtual bool IsHintLayoutVisible => Trip.PartialTrips.Any(p => p.Notes.Count > 0);
+        public virtual bool IsHintLayoutVisible => false;
 
         /// <summary>Opens the trip's tickets.</summary>
         public ICommand TicketButtonClickedCommand => new Command(() => NavigationManager.Instance.PushAsync(new TicketListPage(Trip)));
@@ -55,10 +54,6 @@ namespace Com.Evletro.Companion.ViewModels.Trips
 
         public TripResultViewModelCollection(List<TripViewModel> items, ViewModel header)
         {
-            if (header != null)
-                _observableCollection.Add(header);
-            if (items != null)
-                AddOrdered(items);
         }
 
         /// <summary>The rows the result list shows.</summary>
@@ -66,21 +61,8 @@ namespace Com.Evletro.Companion.ViewModels.Trips
 
         public List<TripViewModel> TripItems { get; } = new List<TripViewModel>();
 
-        /// <summary>Adds trips in departure order.</summary>
-        public virtual void AddOrdered(List<TripViewModel> tripViewModelList)
-        {
-            lock (_lock)
-            {
-                foreach (TripViewModel vm in tripViewModelList)
-                {
-                    int index = TripItems.FindIndex(t => t.Trip.PlannedDepartureStamp > vm.Trip.PlannedDepartureStamp);
-                    if (index < 0)
-                        index = TripItems.Count;
-                    TripItems.Insert(index, vm);
-                    _observableCollection.Insert(_observableCollection.Count - TripItems.Count + 1 + index, vm);
-                }
-            }
-        }
+        /// <summary>The app orders the trips into the rows.</summary>
+        public virtual void AddOrdered(List<TripViewModel> tripViewModelList) { }
 
         public virtual void Clear()
         {

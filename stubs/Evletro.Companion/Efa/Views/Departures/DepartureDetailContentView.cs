@@ -1,6 +1,4 @@
 // Stands in for the vendor framework library: the stop timeline of the departure detail page.
-using System.Collections.Generic;
-using System.Linq;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Extensions;
 using Com.Evletro.Common.Util.Helpers;
@@ -11,13 +9,11 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
 {
     /// <summary>
     /// The departure point and its next stops, one row each: time column, drawing column, stop
-    /// name. InitContent adds the rows through AddSingleDepartureEventView.
+    /// name. InitContent adds the rows through AddSingleDepartureEventView. The constructor's next stop is not used.
     /// </summary>
     public class DepartureDetailContentView : ContentView
     {
         protected Departure _departure;
-        /// <summary>The stop given to the constructor; the timeline itself does not use it.</summary>
-        protected Odv _nextStop;
         protected Odv _currentOdv;
         protected bool _isFirst;
         protected double _timeColumnWidth = 60;
@@ -28,7 +24,6 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
         public DepartureDetailContentView(Departure departure, Odv nextStop = null)
         {
             _departure = departure;
-            _nextStop = nextStop;
             _rowsLayout = new StackLayout { Spacing = 0 };
             Content = _rowsLayout;
             _drawingHelper = new TripEventDrawingHelper();
@@ -36,41 +31,12 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
             InitContent();
         }
 
-        protected virtual void InitContent()
-        {
-            if (_departure == null || _departure.DeparturePoint == null)
-                return;
-            var odvs = new List<Odv> { _departure.DeparturePoint };
-            if (_departure.NextStops != null)
-                odvs.AddRange(_departure.NextStops);
-            _isFirst = true;
-            foreach (Odv odv in odvs)
-            {
-                _currentOdv = odv;
-                AddSingleDepartureEventView(GetTripEventDrawingType());
-            }
-        }
+        /// <summary>The app adds a row per stop: it sets _currentOdv and calls AddSingleDepartureEventView.</summary>
+        protected virtual void InitContent() { }
 
-        /// <summary>
-        /// Start for the departure point, End for the last next stop, Inclusive when the departure
-        /// point is the only stop, Inbetween otherwise.
-        /// </summary>
-        protected virtual TripEventDrawingHelper.TripEventDrawingType GetTripEventDrawingType()
-        {
-            bool hasNextStops = _departure.NextStops != null && _departure.NextStops.Count > 0;
-            if (_isFirst)
-                return hasNextStops ? TripEventDrawingHelper.TripEventDrawingType.StartPoint : TripEventDrawingHelper.TripEventDrawingType.Inclusive;
-            return hasNextStops && _departure.NextStops.Last() == _currentOdv ? TripEventDrawingHelper.TripEventDrawingType.EndPoint : TripEventDrawingHelper.TripEventDrawingType.Inbetween;
-        }
+        protected virtual TripEventDrawingHelper.TripEventDrawingType GetTripEventDrawingType() => default;
 
-        protected virtual View GetTimeView(TripEventDrawingHelper.TripEventDrawingType drawingType)
-        {
-            var timeView = new StackLayout();
-            View plannedTimeView = GetPlannedTimeView();
-            SetViewAlignment(plannedTimeView, drawingType, timeView);
-            timeView.Children.Add(plannedTimeView);
-            return timeView;
-        }
+        protected virtual View GetTimeView(TripEventDrawingHelper.TripEventDrawingType drawingType) => null;
 
         protected virtual View GetStopLabel()
         {

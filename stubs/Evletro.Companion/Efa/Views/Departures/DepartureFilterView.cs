@@ -18,12 +18,8 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
             this.SetBinding(OpacityProperty, nameof(DepartureFilterItem.Opacity));
         }
 
-        protected virtual void InitContent()
-        {
-            var image = new Image { HeightRequest = 24, WidthRequest = 24 };
-            image.SetBinding(Image.SourceProperty, nameof(DepartureFilterItem.FilterImageSource));
-            Content = image;
-        }
+        /// <summary>The app builds the button.</summary>
+        protected virtual void InitContent() { }
     }
 
     /// <summary>One mode of transport among the departures, shown or hidden by its filter.</summary>

@@ -33,18 +33,8 @@ namespace Com.Evletro.Companion.Efa.Views.Departures
             InitContent();
         }
 
-        /// <summary>
-        /// The framework's own entry: planned time and line text. Apps replace it.
-        /// </summary>
-        protected virtual void InitContent()
-        {
-            _rootGrid.Children.Clear();
-            if (ViewType == "")
-                return;
-            var label = new Label();
-            label.SetBinding(Label.TextProperty, ViewType == DepartureViewType.More.ToString() ? "MoreViewLabel" : "PlannedDepartureTime");
-            _rootGrid.Children.Add(label);
-        }
+        /// <summary>The app builds the entry for the ViewType.</summary>
+        protected virtual void InitContent() { }
 
         private static string GetViewType(object bindingContext)
         {

@@ -134,13 +134,8 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
 
         public bool Matches(Line line) => _filterMOTs.Contains(line.MotTypeOrCode);
 
-        public override View GetView()
-        {
-            _image.Source = ImageHelper.GetImageSource(GenerateIconName(), false);
-            _image.SetAutomationProperties("DisruptionPage.Image.MotFilter" + _key);
-            _image.GestureRecognizers.Add(new TapGestureRecognizer { Command = ChangeCommand });
-            return _image;
-        }
+        /// <summary>The app's view: _image (GenerateIconName, tap runs ChangeCommand) in its frame.</summary>
+        public override View GetView() => null;
 
         /// <summary>"mot_&lt;key&gt;" while active, "mot_&lt;key&gt;_inactive" otherwise.</summary>
         protected string GenerateIconName()

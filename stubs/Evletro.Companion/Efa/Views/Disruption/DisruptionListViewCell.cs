@@ -13,16 +13,6 @@ namespace Com.Evletro.Companion.Efa.Views.Disruption
             Init();
         }
 
-        protected virtual void Init()
-        {
-            var layout = new StackLayout();
-            var line = new Label();
-            line.SetBinding(Label.TextProperty, "LineNumber");
-            var notes = new Label();
-            notes.SetBinding(Label.TextProperty, "NoteDisruptionText");
-            layout.Children.Add(line);
-            layout.Children.Add(notes);
-            View = layout;
-        }
+        protected virtual void Init() { }
     }
 }

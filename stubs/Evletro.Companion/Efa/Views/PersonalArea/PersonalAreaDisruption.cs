@@ -24,42 +24,18 @@ namespace Com.Evletro.Companion.Efa.Views.PersonalArea
             Content = _wrapperLayout;
         }
 
-        protected virtual void InitLayout()
-        {
-            InitDisruptionDetailView();
-            InitHintLabel();
-            _wrapperLayout = new Grid();
-            _wrapperLayout.Children.Add(GetTitle(), 0, 0);
-            _wrapperLayout.Children.Add(_disruptionDetailWrapper, 0, 1);
-            _wrapperLayout.Children.Add(_hintLabel, 0, 1);
-        }
+        // The app builds the card: _wrapperLayout with the title, _disruptionDetailWrapper and _hintLabel.
 
-        protected virtual void InitDisruptionDetailView()
-        {
-            _disruptionDetailWrapper = new Grid();
-        }
+        protected virtual void InitLayout() { }
 
-        protected virtual void InitHintLabel()
-        {
-            _hintLabel = new Label();
-        }
+        protected virtual void InitDisruptionDetailView() { }
 
-        protected virtual View GetTitle()
-        {
-            return new Label { FontAttributes = FontAttributes.Bold };
-        }
+        protected virtual void InitHintLabel() { }
 
-        /// <summary>One row per line: its number and its note count.</summary>
-        protected virtual void AddDisruptionsToLayout(Dictionary<Line, List<Note>> favouriteLineWithDisruption)
-        {
-            int row = 0;
-            foreach (var element in favouriteLineWithDisruption)
-            {
-                _disruptionDetailWrapper.Children.Add(new Label { Text = element.Key.Number }, 0, row);
-                _disruptionDetailWrapper.Children.Add(new Label { Text = element.Value.Count.ToString() }, 1, row);
-                row++;
-            }
-        }
+        protected virtual View GetTitle() => null;
+
+        /// <summary>One row per line with its notes.</summary>
+        protected virtual void AddDisruptionsToLayout(Dictionary<Line, List<Note>> favouriteLineWithDisruption) { }
 
         /// <summary>
         /// The favourite lines (in the profile's order) that the journey server reports disruptions

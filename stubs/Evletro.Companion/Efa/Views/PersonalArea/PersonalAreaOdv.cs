@@ -13,8 +13,7 @@ namespace Com.Evletro.Companion.Efa.Views.PersonalArea
 {
     /// <summary>
     /// The stop's name over its next departures or an info text. InitLayout builds _wrapperLayout
-    /// (the card's content) and picks the first state: Empty (nothing to load) or Loading;
-    /// LoadDepartures then fills a loading card from the journey server.
+    /// (the card's content) and picks the first state; LoadDepartures then fills a loading card from the journey server.
     /// </summary>
     public class PersonalAreaOdv : ContentView
     {
@@ -40,41 +39,22 @@ namespace Com.Evletro.Companion.Efa.Views.PersonalArea
             Content = _wrapperLayout;
         }
 
-        protected virtual void InitLayout()
-        {
-            InitDepartureWrapper();
-            InitLabelWrapper();
-            _wrapperLayout = new Grid();
-            _wrapperLayout.Children.Add(GetOdvNameView(), 0, 0);
-            _wrapperLayout.Children.Add(_departureWrapper, 0, 1);
-            _wrapperLayout.Children.Add(_labelWrapper, 0, 1);
-            bool hasPosition = FavouriteOdv.CoordX != double.MinValue && FavouriteOdv.CoordX != double.MaxValue;
-            SetContent(hasPosition ? MentzOdvShowType.Loading : MentzOdvShowType.Empty);
-        }
+        /// <summary>
+        /// The app builds _wrapperLayout (with InitDepartureWrapper, InitLabelWrapper and GetOdvNameView) and picks the
+        /// first state: Empty for a stop without a position, else Loading.
+        /// </summary>
+        protected virtual void InitLayout() { }
 
-        protected virtual void InitLabelWrapper()
-        {
-            _labelWrapper = new Grid();
-            _infoLabel = new Label { IsVisible = false };
-            _labelWrapper.Children.Add(_infoLabel);
-        }
+        protected virtual void InitLabelWrapper() { }
 
         protected virtual void InitDepartureWrapper()
         {
             _departureWrapper = new StackLayout { Spacing = 0 };
         }
 
-        protected virtual void SetElementsInvisible()
-        {
-            _labelWrapper.IsVisible = false;
-            _departureWrapper.IsVisible = false;
-            _infoLabel.IsVisible = false;
-        }
+        protected virtual void SetElementsInvisible() { }
 
-        protected virtual Label GetOdvNameView()
-        {
-            return new Label { Text = FavouriteOdv.Label, FontAttributes = FontAttributes.Bold };
-        }
+        protected virtual Label GetOdvNameView() => null;
 
         /// <summary>
         /// Empty shows the info label with the "no departures available" text, Info the info label

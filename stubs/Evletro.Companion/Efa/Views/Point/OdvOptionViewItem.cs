@@ -1,6 +1,5 @@
 // Stands in for the vendor framework library: one option (tag plus commands) under a point.
 using System.Windows.Input;
-using Com.Evletro.Common.I18n;
 using Xamarin.Forms;
 
 namespace Com.Evletro.Companion.Efa.Views.Point
@@ -21,13 +20,7 @@ namespace Com.Evletro.Companion.Efa.Views.Point
             InitContent();
         }
 
-        protected virtual void InitContent()
-        {
-            Children.Add(new Label { Text = I18n.Get("OdvDetailOption_" + Tag) });
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => FireCommands();
-            GestureRecognizers.Add(tap);
-        }
+        protected virtual void InitContent() { }
 
         /// <summary>Runs every command that can run, in order, with the tag as parameter.</summary>
         protected void FireCommands()

@@ -13,11 +13,6 @@ namespace Com.Evletro.Companion.Efa.Views.Point
             InitLayout();
         }
 
-        protected virtual void InitLayout()
-        {
-            var name = new Label();
-            name.SetBinding(Label.TextProperty, "NameText");
-            Children.Add(name);
-        }
+        protected virtual void InitLayout() { }
     }
 }

@@ -36,32 +36,10 @@ namespace Com.Evletro.Companion.Efa.Views.Tickets
             Init();
         }
 
-        protected virtual void Init()
-        {
-            InitLayout();
-            InitContent();
-        }
+        protected virtual void Init() { }
 
-        protected virtual void InitLayout()
-        {
-            Spacing = 0;
-        }
+        protected virtual void InitLayout() { }
 
-        /// <summary>Each section's title followed by its tickets.</summary>
-        protected virtual void InitContent()
-        {
-            if (_sectionizedTickets == null)
-                return;
-            foreach (var section in _sectionizedTickets)
-            {
-                Children.Add(new Label { Text = section.Key, FontAttributes = FontAttributes.Bold });
-                foreach (Ticket ticket in section.Value ?? new List<Ticket>())
-                {
-                    TicketView view = TicketView.CreateInstance();
-                    view.BindingContext = TicketViewModel.CreateInstance(ticket);
-                    Children.Add(view);
-                }
-            }
-        }
+        protected virtual void InitContent() { }
     }
 }

@@ -21,7 +21,6 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
         public double VehicleLineWidth { get; set; } = 1;
         public double CircleRadiusVehicleOutside { get; set; } = 5;
         public double EnterVehicleCircleCenterY { get; set; } = 5;
-        public double ExitVehicleCircleCenterY { get; set; } = 5;
         public double PassThroughStopVehicleCircleRadius { get; set; } = 3;
         public double PassThroughStopVehicleCircleCenterY { get; set; } = 3;
         public Color LineColor { get; set; } = Color.Gray;
@@ -32,7 +31,6 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             VehicleLineWidth = Read("VehicleLineWidth", VehicleLineWidth);
             CircleRadiusVehicleOutside = Read("EnterAndExitVehcileCircleRadius", CircleRadiusVehicleOutside);
             EnterVehicleCircleCenterY = Read("EnterVehicleCircleCenterY", EnterVehicleCircleCenterY);
-            ExitVehicleCircleCenterY = Read("ExitVehicleCircleCenterY", ExitVehicleCircleCenterY);
             PassThroughStopVehicleCircleRadius = Read("PassThroughStopVehicleCircleRadius", PassThroughStopVehicleCircleRadius);
             PassThroughStopVehicleCircleCenterY = Read("PassThroughStopVehicleCircleCenterY", PassThroughStopVehicleCircleCenterY);
             if (Application.Current != null && Application.Current.Resources.TryGetValue("DrawingMOTDefaultPrimaryColor", out object color) && color is Color c)

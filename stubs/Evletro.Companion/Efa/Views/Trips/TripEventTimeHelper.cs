@@ -14,12 +14,11 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
     public class TripEventTimeHelper
     {
         protected TripEvent _tripEvent;
-        protected TripEventType _type;
 
+        /// <summary>The times do not depend on the type the event is shown as.</summary>
         public TripEventTimeHelper(TripEvent tripEvent, TripEventType type)
         {
             _tripEvent = tripEvent;
-            _type = type;
         }
 
         /// <summary>The app's time helper if it has one, else this one.</summary>
@@ -57,21 +56,12 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
         /// <summary>Not shown by the stand-in; its text is not known.</summary>
         public virtual bool ShowPlannedTimeHint() => false;
 
-        public View GetPlannedTimeHint()
-        {
-            return new Label { Text = GetPlannedDateTime().ToString("HH:mm") };
-        }
+        public View GetPlannedTimeHint() => null;
 
         /// <summary>Not shown by the stand-in; its text is not known.</summary>
         public virtual bool ShowOnTimeHint() => false;
 
-        public View GetOnTimeHint()
-        {
-            var label = new Label { Text = GetRealtimeDateTime().ToString("HH:mm") };
-            if (AppConfig.Instance != null)
-                label.TextColor = AppConfig.Instance.Trips_RealtimeDisplayConfig.DelayColorOnTime;
-            return label;
-        }
+        public View GetOnTimeHint() => null;
 
         /// <summary>True when the stop's realtime status says the stop is not served.</summary>
         public bool ShowRealTimeStatusHint()

@@ -3,7 +3,6 @@ using System;
 using Com.Evletro.Common.Efa.Basic;
 using Com.Evletro.Common.Extensions;
 using Com.Evletro.Common.I18n;
-using Com.Evletro.Common.Util;
 using Com.Evletro.Common.Util.Helpers;
 using Xamarin.Forms;
 
@@ -17,7 +16,7 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
     {
         protected TripEvent _tripEvent;
         protected TripEventType _tripEventType;
-        protected ITripEventListener _tripEventListener;
+        private readonly ITripEventListener _tripEventListener;
         protected TripEventVisualizerParameters _parameters;
         protected TripEventHighlightParameters _highlightParameters;
         protected Style _labelSmallStyleForTripDetails;
@@ -42,7 +41,7 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             _tripEventType = tripEvent.Type;
             _tripEventListener = tripEventListener;
             _parameters = parameters ?? new TripEventVisualizerParameters();
-            _highlightParameters = _parameters.HighlightParameters ?? new TripEventHighlightParameters();
+            _highlightParameters = _parameters.HighlightParameters;
             _childEventsExpanded = _parameters.ChildEventsExpanded;
             if (Application.Current != null && Application.Current.Resources.TryGetValue("LabelSmallStyle", out object style))
                 _labelSmallStyleForTripDetails = style as Style;
@@ -101,98 +100,38 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             }
         }
 
-        // Instruction views.
+        // Instruction views: the app builds them all; the base keeps the end of a walk and the walk's length.
 
-        protected virtual View GetEnterVehicleInstructionView()
-        {
-            StackLayout layout = StopLayout(false, _ExitEnterVehicleThicknessTop);
-            layout.Children.Add(LineAndDirectionView());
-            AddIndicators(layout);
-            if (_tripEvent.BookingInfo != null)
-                layout.Children.Add(GetBookingView(_tripEvent.BookingInfo));
-            if (HasChildEvents())
-                layout.Children.Add(GetExtenderView());
-            return layout;
-        }
+        protected virtual View GetEnterVehicleInstructionView() => null;
 
-        protected virtual View GetEnterDrivingInstructionView()
-        {
-            StackLayout layout = StopLayout(false, _ExitEnterVehicleThicknessTop);
-            layout.Children.Add(LineAndDirectionView());
-            AddIndicators(layout);
-            if (_tripEvent.BookingInfo != null)
-                layout.Children.Add(GetBookingView(_tripEvent.BookingInfo));
-            return layout;
-        }
+        protected virtual View GetEnterDrivingInstructionView() => null;
 
-        protected virtual View GetExitVehicleInstructionView()
-        {
-            return StopLayout(_tripEventType != TripEventType.EXIT_VEHICLE, _ExitEnterVehicleThicknessTop);
-        }
+        protected virtual View GetExitVehicleInstructionView() => null;
 
-        protected virtual View GetPassThroughStopVehicleInstructionView()
-        {
-            var layout = new StackLayout { Margin = new Thickness(_spacerInstructionViewLeft, 0, _spacerInstructionViewRight, 0) };
-            layout.GestureRecognizers.Add(CreateTapGestureRecognizerForContextMenu(_tripEvent));
-            layout.Children.Add(new Label { Text = _tripEvent.Location?.FullName, Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
+        protected virtual View GetPassThroughStopVehicleInstructionView() => null;
 
-        protected virtual View GetExitVehicleAndWalkInstructionView()
-        {
-            StackLayout layout = StopLayout(_tripEventType != TripEventType.EXIT_VEHICLE, 0);
-            layout.Children.Add(WalkView());
-            AddIndicators(layout);
-            if (HasChildEvents())
-                layout.Children.Add(GetExtenderView());
-            return layout;
-        }
+        protected virtual View GetExitVehicleAndWalkInstructionView() => null;
 
-        protected virtual View GetStartWalkInstructionView()
-        {
-            StackLayout layout = StopLayout(false, 0);
-            layout.Children.Add(WalkView());
-            AddIndicators(layout);
-            if (HasChildEvents())
-                layout.Children.Add(GetExtenderView());
-            return layout;
-        }
+        protected virtual View GetStartWalkInstructionView() => null;
 
+        /// <summary>The destination's name and platform; tapping opens the context menu.</summary>
         protected virtual View GetEndWalkAndReachedDestinationInstructionView()
         {
-            return StopLayout(false, 0);
-        }
-
-        protected virtual StackLayout GetExitVehicleAndReachedDestinationInstructionView()
-        {
-            return StopLayout(false, 0);
-        }
-
-        protected virtual View GetTurnInstructionView()
-        {
-            var layout = new StackLayout { Orientation = StackOrientation.Horizontal, Margin = new Thickness(_spacerInstructionViewLeft, 0, _spacerInstructionViewRight, _spacerInsructionViewSmall) };
-            if (_tripEvent.ActionName != null)
-                layout.Children.Add(new Image { Source = ImageHelper.GetImageSource("direction_" + _tripEvent.ActionName.ToLower(), true), HeightRequest = 16, WidthRequest = 16 });
-            layout.Children.Add(new Label { Text = GetWalkInstructionString(), Style = _labelSmallStyleForTripDetails });
+            var layout = new StackLayout { Spacing = 0, Margin = new Thickness(_spacerInstructionViewLeft, 0, _spacerInstructionViewRight, _spacerInsructionViewLarge) };
+            layout.GestureRecognizers.Add(CreateTapGestureRecognizerForContextMenu(_tripEvent));
+            layout.Children.Add(GetLocationNameLabel());
+            if (!string.IsNullOrEmpty(_tripEvent.Location?.PlatformString))
+                layout.Children.Add(GetPlatformLabel());
             return layout;
         }
 
-        protected virtual View GetConnectionInfo97InstructionView()
-        {
-            StackLayout layout = StopLayout(false, 0);
-            layout.Children.Add(new Label { Text = I18n.Get("TripDetail_ConnectionInfo97"), Style = _labelSmallStyleForTripDetails });
-            layout.Children.Add(LineAndDirectionView());
-            AddIndicators(layout);
-            return layout;
-        }
+        protected virtual StackLayout GetExitVehicleAndReachedDestinationInstructionView() => null;
 
-        protected virtual View GetConnectionInfo98InstructionView()
-        {
-            StackLayout layout = StopLayout(true, 0);
-            layout.GestureRecognizers.Add(GetGestureRecognizerForConnectionInfo98());
-            layout.Children.Add(new Label { Text = I18n.Get("TripDetail_ConnectionInfo98"), Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
+        protected virtual View GetTurnInstructionView() => null;
+
+        protected virtual View GetConnectionInfo97InstructionView() => null;
+
+        protected virtual View GetConnectionInfo98InstructionView() => null;
 
         /// <summary>The walk's (or wait's) distance and duration.</summary>
         protected virtual StackLayout GetFootwalkLengthAndWaitingTimeView()
@@ -211,123 +150,32 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             return layout;
         }
 
-        // Parts of the instruction views.
+        // Parts of the instruction views, built by the app.
 
-        protected virtual View GetBookingView(BookingInfo bookingInfo)
-        {
-            var layout = new StackLayout { Spacing = 4, Padding = new Thickness(10) };
-            if (!string.IsNullOrEmpty(bookingInfo?.Label))
-                layout.Children.Add(new Label { Text = bookingInfo.Label, Style = _labelSmallStyleForTripDetails });
-            if (!string.IsNullOrEmpty(bookingInfo?.PhoneNumber))
-                layout.Children.Add(new Label { Text = bookingInfo.PhoneNumber, Style = _labelSmallStyleForTripDetails });
-            if (!string.IsNullOrEmpty(bookingInfo?.BookingLink))
-                layout.Children.Add(new Label { Text = bookingInfo.BookingLink, Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
+        protected virtual View GetBookingView(BookingInfo bookingInfo) => null;
 
-        /// <summary>The note icon and the first note's header, or the count text with several notes.</summary>
-        protected virtual Grid GetNoteIndicatorView()
-        {
-            var grid = new Grid();
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            grid.Children.Add(new Image { Source = GetNotifyPriorityImageSource(), WidthRequest = 18 }, 0, 0);
-            string text = _tripEvent.Notes.Count == 1 ? Html.FromHTML(_tripEvent.Notes[0].Header)
-                : I18n.Get(Note.HasNotes(_tripEvent.Notes, "high") ? "HintsAvailable_highPrio" : "HintsAvailable_lowPrio");
-            grid.Children.Add(new Label { Text = text, Style = _labelSmallStyleForTripDetails, Margin = _labelImageMargin }, 1, 0);
-            return grid;
-        }
+        protected virtual Grid GetNoteIndicatorView() => null;
 
-        protected virtual View GetReportIndicatorView()
-        {
-            var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
-            layout.Children.Add(new Image { Source = ImageHelper.GetImageSource("notify", true), WidthRequest = 18 });
-            layout.Children.Add(new Label { Text = I18n.Get("HintsAvailableWarning"), Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
+        protected virtual View GetReportIndicatorView() => null;
 
-        /// <summary>The row that shows and hides the child events; tapping it toggles them.</summary>
-        protected virtual View GetExtenderView()
-        {
-            _extenderGrid = new Grid();
-            _extenderGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            _extenderGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            _extendImage = new Image { Source = ImageHelper.GetImageSource("arrow_down", true), HeightRequest = 18, WidthRequest = 18, Rotation = _childEventsExpanded ? 180 : 0 };
-            _extenderGrid.Children.Add(_extendImage, 0, 0);
-            _extenderGrid.Children.Add(GetExtenderViewLabel(), 1, 0);
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => ToggleExtenderViewState();
-            _extenderGrid.GestureRecognizers.Add(tap);
-            return _extenderGrid;
-        }
+        /// <summary>The row that shows and hides the child events; tapping it calls ToggleExtenderViewState.</summary>
+        protected virtual View GetExtenderView() => null;
 
-        protected virtual View GetExtenderViewLabel()
-        {
-            string text = I18n.Get("TripDetail_ExtenderView_CountAndDurationTemplate")
-                .Replace("-Count-", _tripEvent.ChildEvents.Count.ToString())
-                .Replace("-Duration-", DateTimeHelper.GetDurationStringFromDuration(_tripEvent.Duration));
-            return new Label { Text = text, Style = _labelSmallStyleForTripDetails };
-        }
+        protected virtual View GetExtenderViewLabel() => null;
 
-        /// <summary>Planned time, the realtime time below it where monitored, and the date on a day change.</summary>
-        protected virtual View GetTimeView()
-        {
-            TripEventTimeHelper timeHelper = TripEventTimeHelper.CreateInstance(_tripEvent, _tripEventType);
-            var layout = new StackLayout { Spacing = 0, HorizontalOptions = LayoutOptions.Center };
-            if (timeHelper.ShowTime())
-            {
-                Label timeLabel = timeHelper.GetTimeLabel();
-                timeLabel.SizeChanged += (s, e) => layout.Margin = GetThicknessForTimeLabelAligning(timeLabel.Height);
-                layout.Children.Add(timeLabel);
-                if (timeHelper.ShowRealtimeBelowPlannedTime() && timeHelper.IsRealtimeMonitored())
-                {
-                    Label realtimeLabel = timeHelper.GetTimeLabel();
-                    realtimeLabel.Text = timeHelper.GetRealtimeDateTime().ToString("HH:mm");
-                    if (AppConfig.Instance != null)
-                    {
-                        var config = AppConfig.Instance.Trips_RealtimeDisplayConfig;
-                        realtimeLabel.TextColor = DateTimeHelper.GetMinutes(timeHelper.GetDelay()) > 0 ? config.DelayColorDelayed : config.DelayColorOnTime;
-                    }
-                    layout.Children.Add(realtimeLabel);
-                }
-            }
-            if (IsDayChange())
-                layout.Children.Add(GetDayChangeView());
-            return layout;
-        }
+        protected virtual View GetTimeView() => null;
 
-        protected virtual bool ShowTimeView()
-        {
-            return _tripEventType != TripEventType.EDGE && _tripEventType != TripEventType.TURN_DIRECTION;
-        }
+        protected virtual bool ShowTimeView() => false;
 
-        protected virtual View GetDayChangeView()
-        {
-            return new Label { Text = DateTimeHelper.GetDateString(_tripEvent.PlannedTime, "dd.MM.yy"), Style = _labelSmallStyleForTripDetails };
-        }
+        protected virtual View GetDayChangeView() => null;
 
-        protected virtual Label GetLocationNameLabel()
-        {
-            return new Label { Text = _tripEvent.Location?.FullName }.SetAutomationProperties("ContentView.Label.LocationName");
-        }
+        protected virtual Label GetLocationNameLabel() => null;
 
-        protected virtual Label GetLocationNamePredecessorLabel()
-        {
-            return new Label { Text = _tripEvent.Predecessor?.Location?.FullName }.SetAutomationProperties("ContentView.Label.LocationName");
-        }
+        protected virtual Label GetLocationNamePredecessorLabel() => null;
 
-        protected virtual Image GetMotIcon()
-        {
-            Line line = _tripEvent.Line;
-            return new Image { Source = ImageHelper.GetLineImageSource(line?.Number, line?.Net, GetMotTypeForTripVisualisation(), line?.Branch), HeightRequest = 18, WidthRequest = 18 };
-        }
+        protected virtual Image GetMotIcon() => null;
 
-        /// <summary>"notify" with a high-priority note, "notify_low" with other notes, null without notes.</summary>
-        protected virtual ImageSource GetNotifyPriorityImageSource()
-        {
-            string icon = Note.GetNoteIndicatorIconPath(_tripEvent.Notes);
-            return icon == null ? null : ImageHelper.GetImageSource(icon, true);
-        }
+        protected virtual ImageSource GetNotifyPriorityImageSource() => null;
 
         // Helpers.
 
@@ -393,75 +241,30 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
 
         protected void AddTapGestureRecognizerToView(View view, TripEvent tripEvent, TripEventType type)
         {
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => OpenContextMenu(tripEvent, type);
-            view.GestureRecognizers.Add(tap);
+            view.GestureRecognizers.Add(ContextMenuTap(tripEvent, type));
         }
 
-        protected IGestureRecognizer CreateTapGestureRecognizerForContextMenu(TripEvent tripEvent)
-        {
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => OpenContextMenu(tripEvent, tripEvent.Type);
-            return tap;
-        }
+        protected IGestureRecognizer CreateTapGestureRecognizerForContextMenu(TripEvent tripEvent) => ContextMenuTap(tripEvent, null);
 
         /// <summary>A tap opens the context menu of the preceding event, taken as a walk.</summary>
-        protected IGestureRecognizer GetGestureRecognizerForConnectionInfo98()
-        {
-            var tap = new TapGestureRecognizer();
-            tap.Tapped += (s, e) => OpenContextMenu(_tripEvent.Predecessor ?? _tripEvent, TripEventType.WALK);
-            return tap;
-        }
+        protected IGestureRecognizer GetGestureRecognizerForConnectionInfo98() => ContextMenuTap(_tripEvent.Predecessor ?? _tripEvent, TripEventType.WALK);
 
         /// <summary>The context menu's choice; the stand-in's menu offers no entries, so there is nothing to do.</summary>
         protected void OnContextMenuEventTriggered(object sender, TripDetailContextMenuEventArgs e)
         {
         }
 
-        private void OpenContextMenu(TripEvent tripEvent, TripEventType type)
+        /// <summary>A tap that opens the context menu of the event, taken as the type (by default its own).</summary>
+        private TapGestureRecognizer ContextMenuTap(TripEvent tripEvent, TripEventType? type)
         {
-            var menu = new TripDetailContextMenu(tripEvent, type, true);
-            menu.ContextMenuEventTriggered += OnContextMenuEventTriggered;
-            menu.InitializeContextMenu();
-        }
-
-        /// <summary>The stop's (or the preceding event's) name and platform, tapping opens the context menu.</summary>
-        private StackLayout StopLayout(bool ofPredecessor, double top)
-        {
-            var layout = new StackLayout { Spacing = 0, Margin = new Thickness(_spacerInstructionViewLeft, top, _spacerInstructionViewRight, _spacerInsructionViewLarge) };
-            layout.GestureRecognizers.Add(CreateTapGestureRecognizerForContextMenu(ofPredecessor && _tripEvent.Predecessor != null ? _tripEvent.Predecessor : _tripEvent));
-            layout.Children.Add(ofPredecessor ? GetLocationNamePredecessorLabel() : GetLocationNameLabel());
-            Odv location = ofPredecessor ? _tripEvent.Predecessor?.Location : _tripEvent.Location;
-            if (!string.IsNullOrEmpty(location?.PlatformString))
-                layout.Children.Add(ofPredecessor ? GetPlatformPredecessorLabel() : GetPlatformLabel());
-            return layout;
-        }
-
-        private View LineAndDirectionView()
-        {
-            var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
-            layout.Children.Add(GetMotIcon());
-            string text = _tripEvent.Line?.Name ?? _tripEvent.Line?.Number ?? "";
-            if (!string.IsNullOrEmpty(_tripEvent.TowardsText))
-                text += " " + I18n.Get("TripDetail_Direction") + " " + _tripEvent.TowardsText;
-            layout.Children.Add(new Label { Text = text.Trim(), Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
-
-        private View WalkView()
-        {
-            var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
-            layout.Children.Add(GetMotIcon());
-            layout.Children.Add(new Label { Text = I18n.Get("Footwalk"), Style = _labelSmallStyleForTripDetails });
-            return layout;
-        }
-
-        private void AddIndicators(StackLayout layout)
-        {
-            if (_tripEvent.Notes != null && _tripEvent.Notes.Count > 0)
-                layout.Children.Add(GetNoteIndicatorView());
-            if (_tripEvent.Reports != null && _tripEvent.Reports.Count > 0)
-                layout.Children.Add(GetReportIndicatorView());
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += (s, e) =>
+            {
+                var menu = new TripDetailContextMenu(tripEvent, type ?? tripEvent.Type, true);
+                menu.ContextMenuEventTriggered += OnContextMenuEventTriggered;
+                menu.InitializeContextMenu();
+            };
+            return tap;
         }
     }
 }

@@ -5,7 +5,8 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
 {
     /// <summary>
     /// One trip of the result list, bound to its TripViewModel. The constructor creates
-    /// _rootGrid as the content and calls InitLayout, then InitContent.
+    /// _rootGrid as the content and calls InitLayout, then InitContent (the times and line icons,
+    /// whose tap opens the trip, then the ticket info).
     /// </summary>
     public class TripView : ContentView
     {
@@ -41,58 +42,16 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             InitContent();
         }
 
-        protected virtual void InitLayout()
-        {
-            _rootGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            _rootGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            _rootGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-        }
+        // The app lays out the row.
 
-        /// <summary>Times and line icons (tap opens the trip), then the ticket info.</summary>
-        protected virtual void InitContent()
-        {
-            var main = new StackLayout();
-            var tap = new TapGestureRecognizer();
-            tap.SetBinding(TapGestureRecognizer.CommandProperty, ViewClickCommand);
-            main.GestureRecognizers.Add(tap);
-            main.Children.Add(GetTimeView());
-            var mot = new ContentView();
-            mot.SetBinding(ContentView.ContentProperty, MotLayout);
-            main.Children.Add(mot);
-            _rootGrid.Children.Add(main, 0, 0);
-            _mainLayout = main;
-            AddTicketInfo();
-        }
+        protected virtual void InitLayout() { }
 
-        protected virtual View GetTimeView()
-        {
-            var layout = new StackLayout { Orientation = StackOrientation.Horizontal };
-            foreach (string path in new[] { TripDepartureTime, TripArrivalTime, TripDuration })
-            {
-                var label = new Label();
-                label.SetBinding(Label.TextProperty, path);
-                layout.Children.Add(label);
-            }
-            return layout;
-        }
+        protected virtual void InitContent() { }
 
-        protected virtual void AddTicketInfo()
-        {
-            View separator = GetTicketInfoSeparator();
-            separator.SetBinding(IsVisibleProperty, ShowTickets);
-            _rootGrid.Children.Add(separator, 1, 0);
-            var ticketInfo = new ContentView();
-            ticketInfo.SetBinding(IsVisibleProperty, ShowTickets);
-            ticketInfo.SetBinding(ContentView.ContentProperty, TicketInfoLayout);
-            var tap = new TapGestureRecognizer();
-            tap.SetBinding(TapGestureRecognizer.CommandProperty, TicketButtonClickedCommand);
-            ticketInfo.GestureRecognizers.Add(tap);
-            _rootGrid.Children.Add(ticketInfo, 2, 0);
-        }
+        protected virtual View GetTimeView() => null;
 
-        protected virtual View GetTicketInfoSeparator()
-        {
-            return new BoxView { WidthRequest = 1, Color = Color.Gray };
-        }
+        protected virtual void AddTicketInfo() { }
+
+        protected virtual View GetTicketInfoSeparator() => null;
     }
 }

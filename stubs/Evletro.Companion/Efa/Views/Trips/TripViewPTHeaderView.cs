@@ -15,15 +15,8 @@ namespace Com.Evletro.Companion.Efa.Views.Trips
             InitContent();
         }
 
-        protected virtual void InitLayout()
-        {
-        }
+        protected virtual void InitLayout() { }
 
-        protected virtual void InitContent()
-        {
-            var label = new Label();
-            label.SetBinding(Label.TextProperty, "PTHeaderText");
-            Content = label;
-        }
+        protected virtual void InitContent() { }
     }
 }
