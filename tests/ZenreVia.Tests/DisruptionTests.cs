@@ -12,8 +12,10 @@ namespace ZenreVia.Tests
     {
         private const string Journeys = @"{ ""lines"": [
   { ""id"": ""t1"", ""number"": ""T1"", ""name"": ""Tram 1"", ""mode"": 4, ""net"": ""zvg"",
-    ""disruptions"": [ { ""header"": ""Weiche defekt"", ""priority"": ""high"", ""validFrom"": ""-1d"", ""validTo"": ""+1d"" } ],
-    ""reports"": [ { ""header"": ""Verspätungen"", ""validFrom"": ""-1d"", ""validTo"": ""+1d"" } ] },
+    ""disruptions"": [ { ""header"": ""Weiche defekt"", ""priority"": ""high"", ""validFrom"": ""-1d"", ""validTo"": ""+1d"" },
+                       { ""header"": ""Signalstörung"", ""validFrom"": ""-3d"", ""validTo"": ""-1d"" } ],
+    ""reports"": [ { ""header"": ""Verspätungen"", ""validFrom"": ""-1d"", ""validTo"": ""+1d"" },
+                   { ""header"": ""Stau"", ""validFrom"": ""-3d"", ""validTo"": ""-2d"" } ] },
   { ""id"": ""b7"", ""number"": ""B7"", ""name"": ""Bus 7"", ""mode"": 5, ""net"": ""zvg"",
     ""disruptions"": [ { ""header"": ""Umleitung"", ""validFrom"": ""-1d"", ""validTo"": ""+2d"" },
                        { ""header"": ""Baustelle"", ""validFrom"": ""+3d"", ""validTo"": ""+9d"" },
@@ -48,8 +50,11 @@ namespace ZenreVia.Tests
             Assert.Contains("T1 #", screen);
             Assert.DoesNotContain("B7", screen);
 
-            session.Run("tap T1");
+            screen = session.Run("tap T1");
             Assert.IsType<DisruptionLineDetailPage>(NavigationManager.Instance.CurrentPage);
+            Assert.Contains("Weiche defekt", screen);
+            Assert.DoesNotContain("Signalstörung", screen);
+            Assert.DoesNotContain("Stau", screen);
         }
 
         [Fact]
@@ -61,6 +66,8 @@ namespace ZenreVia.Tests
             Assert.Contains("Image: favourite #", screen);
             Assert.Equal(new[] { "T1" }, new FileProfileManager(true, true).FavouriteLines.Select(l => l.Number));
             Assert.Contains("Image: favourite_off", screen);
+            Assert.Contains("1 Meldungen #PersonalAreaDisruption", session.Run("menu"));
+            session.Run("menu");
 
             screen = session.Run("tap DisruptionPage.View.ListView.Results.Image.Favourite");
             Assert.DoesNotContain("Image: favourite #", screen);

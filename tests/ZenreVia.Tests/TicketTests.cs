@@ -1,5 +1,4 @@
 using System;
-using BravoVo.Views;
 using Mentz.Companion.Ticketing;
 using Xamarin.Forms;
 using Xunit;
@@ -36,9 +35,12 @@ namespace ZenreVia.Tests
             return session.Run("tap Tickets");
         }
 
-        private static bool IsHighlighted(string section)
+        /// <summary>The active section's title is bold in the primary colour, the others plain white.</summary>
+        private static void AssertHighlighted(string section, bool highlighted)
         {
-            return ((RALSATOTicketHeaderItem)HostSession.Find("RALSATOTicketHeaderItem.Label." + section).Element.Parent).IsHighlighted;
+            var title = (Label)HostSession.Find("RALSATOTicketHeaderItem.Label." + section).Element;
+            Assert.Equal(highlighted ? FontAttributes.Bold : FontAttributes.None, title.FontAttributes);
+            Assert.Equal(highlighted ? (Color)Application.Current.Resources["PrimaryColor"] : Color.White, title.TextColor);
         }
 
         [Fact]
@@ -54,15 +56,15 @@ namespace ZenreVia.Tests
             Assert.Contains("2,10 €", screen);
             Assert.True(screen.IndexOf("3,60 €") < screen.IndexOf("Einzel-Ticket Kind"));
             Assert.DoesNotContain("Tages-Ticket", screen);
-            Assert.True(IsHighlighted("Ticket.SingleTrip"));
+            AssertHighlighted("Ticket.SingleTrip", true);
 
             screen = session.Run("tap Tagestickets");
 
             Assert.Contains("Tages-Ticket", screen);
             Assert.Contains("9,00 €", screen);
             Assert.DoesNotContain("Einzel-Ticket", screen);
-            Assert.True(IsHighlighted("Ticket.DayTicket"));
-            Assert.False(IsHighlighted("Ticket.SingleTrip"));
+            AssertHighlighted("Ticket.DayTicket", true);
+            AssertHighlighted("Ticket.SingleTrip", false);
         }
 
         [Fact]

@@ -46,6 +46,7 @@ namespace ZenreVia.Tests
             TestApp.AssertInOrder(screen, "== Verbindungen ==", "Heute, " + DayHeader(0), "22:40", "22:42", "ab 2,90 €", "23:40", "+1 Tag",
                 "Morgen, " + DayHeader(1), "00:10", "21:40", "Alternative Verbindungen", "22:50", "kein Ticket erhältlich", "22:50");
             Assert.Null(session.LastError);
+            Assert.StartsWith("== Verbindungen ==", session.Run("tap kein Ticket erhältlich"));
 
             screen = session.Run("tap Später");
             TestApp.AssertInOrder(screen, "Morgen, ", "00:10", "21:40", "22:40", "23:40", DayHeader(2), "00:10", "21:40", "Alternative Verbindungen");

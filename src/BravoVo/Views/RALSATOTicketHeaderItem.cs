@@ -32,8 +32,6 @@ namespace BravoVo.Views
             GestureRecognizers.Add(tapGestureRecognizer);
         }
 
-        public bool IsHighlighted { get; private set; }
-
         /// <summary>
         /// The command runs first, because it unhighlights every header of the bar; the title is
         /// highlighted after it.
@@ -41,14 +39,12 @@ namespace BravoVo.Views
         public void ActivateView()
         {
             _command.Execute(null);
-            IsHighlighted = true;
             _titleLabel.FontAttributes = FontAttributes.Bold;
             _titleLabel.TextColor = (Color)Application.Current.Resources["PrimaryColor"];
         }
 
         public void UnHighlightLabel()
         {
-            IsHighlighted = false;
             _titleLabel.FontAttributes = FontAttributes.None;
             _titleLabel.TextColor = Color.White;
         }

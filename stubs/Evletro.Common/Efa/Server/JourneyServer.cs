@@ -263,9 +263,10 @@ namespace Com.Evletro.Common.Efa.Server
             return new Line { Number = Str(l, "number"), Name = Str(l, "name"), MotTypeOrCode = Int(l, "mode") ?? 0, Net = Str(l, "net"), Branch = Str(l, "branch") };
         }
 
+        /// <summary>The notes still valid: without validTo, or valid to a time not yet passed.</summary>
         private static List<Note> Notes(JsonElement e, string name)
         {
-            return Arr(e, name).Select(n => new Note
+            return Arr(e, name).Where(n => !(When(Str(n, "validTo")) < DateTime.Now)).Select(n => new Note
             {
                 Header = Str(n, "header"),
                 Text = Str(n, "text"),

@@ -40,8 +40,8 @@ namespace Com.Evletro.Companion.ViewModels.Trips
 
         public virtual bool IsHintLayoutVisible => false;
 
-        /// <summary>Opens the trip's tickets.</summary>
-        public ICommand TicketButtonClickedCommand => new Command(() => NavigationManager.Instance.PushAsync(new TicketListPage(Trip)));
+        /// <summary>Opens the trip's tickets; a trip without tickets has none to open.</summary>
+        public ICommand TicketButtonClickedCommand => new Command(() => NavigationManager.Instance.PushAsync(new TicketListPage(Trip)), () => Trip.Tickets.Count > 0);
 
         /// <summary>Opens the trip's detail.</summary>
         public ICommand ViewClickCommand => new Command(() => NavigationManager.Instance.PushAsync(new TripDetailPage(Trip)));
