@@ -52,9 +52,8 @@ namespace BravoVo
             _rootGrid.HorizontalOptions = LayoutOptions.Fill;
             _rootGrid.RowSpacing = 0;
             _rootGrid.Padding = new Thickness(15, 15, 15, 15);
-            // This resets the 3-unit bottom gap on every init, whatever MarginEnabeld was set to
-            // before.
-            _rootGrid.Margin = MentzThickness.Thickness(0, 0, 0, 3);
+            // The 3-unit bottom gap follows MarginEnabeld on every init.
+            _rootGrid.Margin = _marginEnabled ? MentzThickness.Thickness(0, 0, 0, 3) : new Thickness(0);
             _rootGrid.BackgroundColor = Color.FromHex("ffe6e6e6");
 
             // ViewType is compared as a string, so it must match the enum member name exactly; the

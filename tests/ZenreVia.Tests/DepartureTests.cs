@@ -97,7 +97,8 @@ namespace ZenreVia.Tests
             Assert.Equal(new[] { "08:00", "08:03", "Steig 2", "5, Richtung Hauptbahnhof" },
                 new[] { "Label.DepTime", "Label.Delay", "Label.Platform", "Label.LineNumber" }.Select(l => Text(Get<Label>(rows[0], Id + l))));
             Assert.True(delay.IsVisible);
-            Assert.Equal(Delayed, delay.TextColor);
+            // 3 minutes late is still on time.
+            Assert.Equal(OnTime, delay.TextColor);
             Assert.Equal(OnTime, Get<Label>(rows[4], Id + "Label.Delay").TextColor);
             Assert.True(Get<Image>(rows[0], Id + "Grid.HintLayout.Image.HintIcon").IsVisible);
             Assert.Equal("notify", ((FileImageSource)Get<Image>(rows[0], Id + "Grid.HintLayout.Image.HintIcon").Source).File);

@@ -14,7 +14,8 @@ namespace ZenreVia.Tests
     { ""id"": ""a"", ""name"": ""Hbf"", ""place"": ""Z"" }, { ""id"": ""b"", ""name"": ""Markt"", ""place"": ""Z"" },
     { ""id"": ""c"", ""name"": ""Rathaus"", ""place"": ""Z"" }, { ""id"": ""d"", ""name"": ""Uni"", ""place"": ""Z"" },
     { ""id"": ""s"", ""name"": ""Station"", ""place"": ""Z"", ""type"": ""stadtmobil"", ""station"": { ""provider"": ""sm"", ""freeVehicles"": { ""car"": 2 }, ""vehicles"": [ { ""name"": ""Kombi"" } ] } },
-    { ""id"": ""n"", ""name"": ""Radplatz"", ""place"": ""Z"", ""station"": { ""address"": ""Weg 1"", ""vehicles"": [ { ""name"": ""Rad 7"" } ] } } ],
+    { ""id"": ""n"", ""name"": ""Radplatz"", ""place"": ""Z"", ""station"": { ""address"": ""Weg 1"", ""vehicles"": [ { ""name"": ""Rad 7"" } ] } },
+    { ""id"": ""e"", ""name"": ""Ecke"", ""place"": ""Z"", ""type"": ""stadtmobil"" } ],
   ""lines"": [ { ""id"": ""t5"", ""number"": ""5"", ""name"": ""Tram 5"", ""mode"": 4 }, { ""id"": ""ast"", ""number"": ""AST"", ""name"": ""Taxi"", ""mode"": 10 } ],
   ""specialLines"": [ { ""id"": ""walk"", ""number"": """", ""name"": ""Fußweg"", ""mode"": 100 }, { ""id"": ""i97"", ""number"": """", ""name"": """", ""mode"": 97 },
     { ""id"": ""i98"", ""number"": """", ""name"": """", ""mode"": 98 }, { ""id"": ""sm"", ""number"": ""stadtmobil"", ""name"": ""Carsharing"", ""mode"": 106 },
@@ -27,6 +28,7 @@ namespace ZenreVia.Tests
       ""booking"": { ""label"": ""Bitte anmelden"", ""phone"": ""0621 / 12-34 5"", ""link"": ""https://ast.example/buchen"" } } ] },
     { ""legs"": [ { ""line"": ""walk"", ""from"": ""c"", ""dep"": ""09:00"", ""to"": ""s"", ""arr"": ""09:03"" },
       { ""line"": ""sm"", ""from"": ""s"", ""dep"": ""09:05"", ""to"": ""d"", ""arr"": ""09:20"", ""vehicle"": ""s"", ""booking"": { ""label"": ""Buchen"", ""link"": ""sm://book"" } } ] },
+    { ""legs"": [ { ""line"": ""sm"", ""from"": ""e"", ""dep"": ""10:00"", ""to"": ""d"", ""arr"": ""10:20"", ""vehicle"": ""e"", ""booking"": { ""label"": ""Buchen"", ""link"": ""sm://book"" } } ] },
     { ""legs"": [ { ""line"": ""nb"", ""from"": ""n"", ""dep"": ""08:00"", ""to"": ""b"", ""arr"": ""08:10"", ""vehicle"": ""n"" },
       { ""line"": ""walk"", ""from"": ""b"", ""dep"": ""08:10"", ""to"": ""b"", ""arr"": ""08:14"", ""distance"": 200, ""turns"": [ ""TURN_LEFT"" ] },
       { ""line"": ""t5"", ""towards"": ""Rathaus"", ""from"": ""b"", ""dep"": ""08:15"", ""to"": ""c"", ""arr"": ""08:20"", ""arrPlatform"": ""Gleis 1"" },
@@ -102,6 +104,11 @@ namespace ZenreVia.Tests
             {
                 HostExternalApps.InstalledSchemes.Remove("sm");
             }
+
+            // A car without station details: no count, and the button still offers the booking.
+            screen = OpenDetail("e", "d", 9, "10:00").Run("show");
+            Assert.Contains("[Bei stadtmobil buchen]", screen);
+            Assert.DoesNotContain("Fahrzeuge verfügbar", screen);
         }
 
         [Fact]

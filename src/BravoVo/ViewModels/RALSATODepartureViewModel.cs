@@ -119,9 +119,9 @@ namespace BravoVo.ViewModels
                 // 180000 ms late gives 3. Integer division truncates toward zero, so 59 s late
                 // counts as 0.
                 long diff = (this.Departure.RealtimeDepartureTime - this.Departure.PlannedDepartureTime)/(1000* 60);
-                // Any positive minute count takes the delayed colour first, so the on-time branch
-                // is only reached for exactly 0 and negative differences fall through to black.
-                if (diff > 0)
+                // Up to 4 minutes late counts as on time; negative differences fall through to
+                // black.
+                if (diff > 4)
                 {
                     return AppConfig.Instance.Departures_RealtimeDisplayConfig.DelayColorDelayed;
                 }

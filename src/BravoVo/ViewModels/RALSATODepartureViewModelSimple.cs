@@ -117,11 +117,10 @@ namespace BravoVo.ViewModels
         {
             get
             {
-                // Milliseconds to whole minutes, truncated; e.g. 240000 ms gives 4. Positive
-                // values are caught by the first branch, so the on-time branch only sees 0.
+                // Milliseconds to whole minutes, truncated; e.g. 240000 ms gives 4, still on time.
                 long diff = (base.Departure.RealtimeDepartureTime - base.Departure.PlannedDepartureTime) / (1000 * 60);
 
-                if (diff > 0)
+                if (diff > 4)
                 {
                     return AppConfig.Instance.Departures_RealtimeDisplayConfig.DelayColorDelayed;
                 }

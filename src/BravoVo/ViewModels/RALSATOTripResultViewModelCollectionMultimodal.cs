@@ -57,23 +57,33 @@ namespace BravoVo.ViewModels
 					DateTime tripDate = new DateTime(tripTime*10000).Date;
 					List<TripViewModel> relevantViewModelList = GetOrAddViewModelListForDate(tripDate);
 					int indexInSegment = FindIndex(tripViewModel, relevantViewModelList);
+					// -1: the trip is in its day already.
+					if (indexInSegment == -1)
+						continue;
 
-					EventWaitHandle Wait = new AutoResetEvent(false);
+					using EventWaitHandle Wait = new AutoResetEvent(false);
 					Device.BeginInvokeOnMainThread(() =>
 					{
-						AddToObservableCollection(tripViewModel, tripDate, indexInSegment);
-						if (indexInSegment == -1)
+						try
 						{
-							TripItems.Add(tripViewModel);
-							relevantViewModelList.Add(tripViewModel);
+							AddToObservableCollection(tripViewModel, tripDate, indexInSegment);
+							if (indexInSegment == -1)
+							{
+								TripItems.Add(tripViewModel);
+								relevantViewModelList.Add(tripViewModel);
+							}
+							else
+							{
+								// TripItems holds the days in order, so the trips of the earlier days come first.
+								TripItems.Insert(_tripsByDateSegments.TakeWhile(s => s.Key < tripDate).Sum(s => s.Value.Count) + indexInSegment, tripViewModel);
+								relevantViewModelList.Insert(indexInSegment, tripViewModel);
+							}
 						}
-						else
+						finally
 						{
-							TripItems.Insert(indexInSegment, tripViewModel);
-							relevantViewModelList.Insert(indexInSegment, tripViewModel);
+							// Set even when the insert throws, so the waiting thread goes on.
+							Wait.Set();
 						}
-
-						Wait.Set();
 					});
 					Wait.WaitOne();
 				}           
@@ -149,8 +159,7 @@ namespace BravoVo.ViewModels
 				{					    
 					TripViewModel iter = relevantViewModelList[i];
 
-					// Compares the Trip with a TripViewModel, not with iter.Trip.
-					if (tripViewModel.Trip.Equals(iter))
+					if (tripViewModel.Trip.Equals(iter.Trip))
 					{
 						return -1;
 					}
@@ -188,45 +197,53 @@ namespace BravoVo.ViewModels
 				foreach (TripViewModel tripViewModel in tripViewModelList)
 				{
 					int indexInSegment = FindIndex(tripViewModel, _additionalTrips);
+					// -1: the trip is among the alternatives already.
+					if (indexInSegment == -1)
+						continue;
 
-					EventWaitHandle Wait = new AutoResetEvent(false);
+					using EventWaitHandle Wait = new AutoResetEvent(false);
 					Device.BeginInvokeOnMainThread(() =>
-					{														
-						bool rspFound = false;
-						int i = 0;
-						while (i < _observableCollection.Count)
+					{
+						try
 						{
-							if (((RALSATOTripViewModel)_observableCollection[i]).ViewType == RALSATOTripViewModel.TripViewType.ALTERNATIVE_TRIP)
+							bool rspFound = false;
+							int i = 0;
+							while (i < _observableCollection.Count)
 							{
-								// Alternatives go after the alternative header, offset by their
-								// index among alternatives.
-								_observableCollection.Insert(i + Math.Max(0, indexInSegment) + 1, tripViewModel);
-								rspFound = true;
-								break;
+								if (((RALSATOTripViewModel)_observableCollection[i]).ViewType == RALSATOTripViewModel.TripViewType.ALTERNATIVE_TRIP)
+								{
+									// Alternatives go after the alternative header, offset by their
+									// index among alternatives.
+									_observableCollection.Insert(i + Math.Max(0, indexInSegment) + 1, tripViewModel);
+									rspFound = true;
+									break;
+								}
+								i++;
 							}
-							i++;
-						}
-						//RSP-Header wasn't added, so add another one
-						if (!rspFound)
-						{
-							RALSATOTripViewModel rspHeader = new RALSATOTripViewModel(new Trip(), null)
+							//RSP-Header wasn't added, so add another one
+							if (!rspFound)
 							{
-								ViewType = RALSATOTripViewModel.TripViewType.ALTERNATIVE_TRIP
-							};
+								RALSATOTripViewModel rspHeader = new RALSATOTripViewModel(new Trip(), null)
+								{
+									ViewType = RALSATOTripViewModel.TripViewType.ALTERNATIVE_TRIP
+								};
 
-							_observableCollection.Add(rspHeader);
-							_observableCollection.Add(tripViewModel);
+								_observableCollection.Add(rspHeader);
+								_observableCollection.Add(tripViewModel);
+							}
+
+							// FindIndex returns -1 only on a match, skipped above. Alternatives follow
+							// the day trips in TripItems too.
+							if (indexInSegment != -1)
+							{
+								TripItems.Insert(TripItems.Count - _additionalTrips.Count + indexInSegment, tripViewModel);
+								_additionalTrips.Insert(indexInSegment, tripViewModel);
+							}
 						}
-
-						// FindIndex returns -1 here only on a match; such items reach the display
-						// list but not TripItems or _additionalTrips.
-						if (indexInSegment != -1)
+						finally
 						{
-							TripItems.Insert(indexInSegment, tripViewModel);
-							_additionalTrips.Insert(indexInSegment, tripViewModel);
+							Wait.Set();
 						}
-						
-						Wait.Set();
 					});
 					//wait for above BeginInvokeOnMainThread
 					Wait.WaitOne();
@@ -237,8 +254,9 @@ namespace BravoVo.ViewModels
 		public override void Clear()
 		{
 			base.Clear();
-            // Day segments are reset too, so the next results recreate their date headers.
+            // Day segments and alternatives are reset too, so the next results recreate their date headers.
             _tripsByDateSegments.Clear();
+            _additionalTrips.Clear();
 		}
 	}
 }

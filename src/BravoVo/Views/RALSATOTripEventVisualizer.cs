@@ -492,7 +492,7 @@ namespace BravoVo.Views
 
             // When the station lists no vehicles, the whole grid is disabled. That covers the
             // button and the privacy text together.
-            if (vehicleInfo.CoordInfoDetail.Station.Vehicles.Count == 0) {
+            if (vehicleInfo.CoordInfoDetail?.Station?.Vehicles.Count == 0) {
                 wrapperGrid.IsEnabled = false;
             }
 
@@ -1250,9 +1250,9 @@ namespace BravoVo.Views
             }
             timeWrapperLayout.Children.Add(timeWrapperLayout2);
             
-            // This must match the status check for pass-through stops above. Otherwise an empty
-            // label would be added, or a filled one dropped.
-            if (realtimeStatus.HasValue && realtimeStatus.Value != Odv.RealtimeStatus.PLANNED && realtimeStatus.Value != Odv.RealtimeStatus.PREDICTED)
+            // This must match the shown time, the pass-through check and the status check above.
+            // Otherwise an empty label would be added, or a filled one dropped.
+            if (timeHelper.ShowTime() && _tripEventType.Equals(TripEventType.PASS_THROUGH_STOP_VEHICLE) && realtimeStatus.HasValue && realtimeStatus.Value != Odv.RealtimeStatus.PLANNED && realtimeStatus.Value != Odv.RealtimeStatus.PREDICTED)
             {
                 timeWrapperLayout.Children.Add(delayTimeLabel);
             }

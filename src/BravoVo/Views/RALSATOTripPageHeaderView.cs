@@ -151,9 +151,9 @@ namespace BravoVo.Views
             _dateTimeButton.VerticalOptions = LayoutOptions.FillAndExpand;
             _dateTimeButton.TextColor = (Color)Xamarin.Forms.Application.Current.Resources["ToolbarElementColor"];
             _dateTimeButton.AutomationId = $"{_tripType.ToString()}.View.DateTime";
-            // The departure/arrival choice is hidden whenever the app config suppresses it for
-            // departures.
-            _dateTimeButton.IsDepArrChoiceEnabled = !AppConfig.Instance.Departures_SuppressDepArrChoice;
+            // The trip search keeps the departure/arrival choice; the app config suppresses it for
+            // the departure board only.
+            _dateTimeButton.IsDepArrChoiceEnabled = true;
             _dateTimeButton.SetValue(Grid.RowProperty, 3);
             _dateTimeButton.SetValue(Grid.ColumnProperty, 1);
 

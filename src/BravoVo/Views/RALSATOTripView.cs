@@ -75,9 +75,11 @@ namespace BravoVo.Views
             var motPanel = new ContentView { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
             // Each size change measures the panel at its current width with a generous 1000-unit
             // height limit, then fixes its height to the result. This keeps wrapped rows of line
-            // icons from being clipped.
+            // icons from being clipped. The height fixed before is dropped first, or the measure
+            // would return it.
             motPanel.SizeChanged += (sender, e) =>
             {
+                motPanel.HeightRequest = -1;
                 var r = motPanel.Measure(motPanel.Width, 1000);
                 motPanel.HeightRequest = r.Request.Height;
             };

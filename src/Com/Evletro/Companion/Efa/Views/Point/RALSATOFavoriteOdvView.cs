@@ -96,9 +96,7 @@ namespace Com.Evletro.Companion.Efa.Views.Point
             placeLabel.SetValue(Grid.RowProperty, 0);
             placeLabel.SetValue(Grid.RowSpanProperty, 2);
             placeLabel.SetBinding(Label.TextProperty, "DistanceFromCurrentPositionText");
-            // This automation id is the same one the place-name label uses, so UI tests that look
-            // it up by id can match either label.
-            placeLabel.SetAutomationProperties("FavouriteOdvView.Label.PlaceName");
+            placeLabel.SetAutomationProperties("FavouriteOdvView.Label.Distance");
 
             Children.Add(placeLabel);
 
