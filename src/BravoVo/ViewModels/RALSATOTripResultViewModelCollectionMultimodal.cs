@@ -67,17 +67,9 @@ namespace BravoVo.ViewModels
 						try
 						{
 							AddToObservableCollection(tripViewModel, tripDate, indexInSegment);
-							if (indexInSegment == -1)
-							{
-								TripItems.Add(tripViewModel);
-								relevantViewModelList.Add(tripViewModel);
-							}
-							else
-							{
-								// TripItems holds the days in order, so the trips of the earlier days come first.
-								TripItems.Insert(_tripsByDateSegments.TakeWhile(s => s.Key < tripDate).Sum(s => s.Value.Count) + indexInSegment, tripViewModel);
-								relevantViewModelList.Insert(indexInSegment, tripViewModel);
-							}
+							// TripItems holds the days in order, so the trips of the earlier days come first.
+							TripItems.Insert(_tripsByDateSegments.TakeWhile(s => s.Key < tripDate).Sum(s => s.Value.Count) + indexInSegment, tripViewModel);
+							relevantViewModelList.Insert(indexInSegment, tripViewModel);
 						}
 						finally
 						{
@@ -96,8 +88,7 @@ namespace BravoVo.ViewModels
 			{
 				if (((RALSATOTripViewModel)_observableCollection[i]).PTHeaderDate.CompareTo(dateHeader) == 0)
 				{
-					// Header position plus one, plus the index within the day; -1 (append) is
-					// clamped to 0, placing it straight after the header.
+					// Header position plus one, plus the index within the day.
 					_observableCollection.Insert(i + Math.Max(0, indexInSegment) + 1, tvm);
 					return;
 				}
@@ -232,13 +223,9 @@ namespace BravoVo.ViewModels
 								_observableCollection.Add(tripViewModel);
 							}
 
-							// FindIndex returns -1 only on a match, skipped above. Alternatives follow
-							// the day trips in TripItems too.
-							if (indexInSegment != -1)
-							{
-								TripItems.Insert(TripItems.Count - _additionalTrips.Count + indexInSegment, tripViewModel);
-								_additionalTrips.Insert(indexInSegment, tripViewModel);
-							}
+							// Alternatives follow the day trips in TripItems too.
+							TripItems.Insert(TripItems.Count - _additionalTrips.Count + indexInSegment, tripViewModel);
+							_additionalTrips.Insert(indexInSegment, tripViewModel);
 						}
 						finally
 						{
