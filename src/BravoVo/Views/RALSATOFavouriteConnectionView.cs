@@ -72,17 +72,14 @@ namespace BravoVo.Views
             lblViaTitle.Text = I18n.Get("FavouriteConnection_ViaLabel");
             Children.Add(lblViaTitle);
 
-            // The variable is reused for the via text; the origin label added earlier is
-            // unaffected.
-            lblOrigin = new Label { Style = Application.Current.Resources["LabelMediumStyle"] as Style, HorizontalOptions = LayoutOptions.Fill, LineBreakMode = LineBreakMode.WordWrap };
-            lblOrigin.SetBinding(IsVisibleProperty, "IsViaVisible");
-            lblOrigin.SetValue(RowProperty, 2);
-            lblOrigin.SetValue(ColumnProperty, 1);
-            lblOrigin.SetBinding(Label.FormattedTextProperty, "ViaText");
-            Children.Add(lblOrigin);
+            var lblVia = new Label { Style = Application.Current.Resources["LabelMediumStyle"] as Style, HorizontalOptions = LayoutOptions.Fill, LineBreakMode = LineBreakMode.WordWrap };
+            lblVia.SetBinding(IsVisibleProperty, "IsViaVisible");
+            lblVia.SetValue(RowProperty, 2);
+            lblVia.SetValue(ColumnProperty, 1);
+            lblVia.SetBinding(Label.FormattedTextProperty, "ViaText");
+            Children.Add(lblVia);
 
-            // The variable is reused for the destination icon in row 3.
-            imgOrigin = new Image()
+            var imgDestination = new Image()
             {
                 HeightRequest = 24,
                 WidthRequest = 24,
@@ -90,15 +87,15 @@ namespace BravoVo.Views
                 HorizontalOptions = LayoutOptions.Center,
                 Margin = MentzThickness.Thickness(0, 5, 10, 5)
             };
-            imgOrigin.SetValue(RowProperty, 3);
-            imgOrigin.SetBinding(Image.SourceProperty, "DestinationIconSource");
-            Children.Add(imgOrigin);
+            imgDestination.SetValue(RowProperty, 3);
+            imgDestination.SetBinding(Image.SourceProperty, "DestinationIconSource");
+            Children.Add(imgDestination);
 
-            lblOrigin = new Label { Style = Application.Current.Resources["LabelMediumStyle"] as Style, HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Center, LineBreakMode = LineBreakMode.WordWrap };
-            lblOrigin.SetValue(RowProperty, 3);
-            lblOrigin.SetValue(ColumnProperty, 1);
-            lblOrigin.SetBinding(Label.FormattedTextProperty, "DestinationText");
-            Children.Add(lblOrigin);
+            var lblDestination = new Label { Style = Application.Current.Resources["LabelMediumStyle"] as Style, HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Center, LineBreakMode = LineBreakMode.WordWrap };
+            lblDestination.SetValue(RowProperty, 3);
+            lblDestination.SetValue(ColumnProperty, 1);
+            lblDestination.SetBinding(Label.FormattedTextProperty, "DestinationText");
+            Children.Add(lblDestination);
 
             var imgFav = new Image()
             {
