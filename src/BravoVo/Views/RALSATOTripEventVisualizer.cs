@@ -332,14 +332,14 @@ namespace BravoVo.Views
                     bookingLinkGrid.ColumnDefinitions.Add(new ColumnDefinition{ Width = GridLength.Auto });
                     bookingLinkGrid.ColumnDefinitions.Add(new ColumnDefinition{ Width = GridLength.Star });
                     
-                    var phoneImage = new Image
+                    var globeImage = new Image
                     {
                         WidthRequest = 16,
                         Source = ImageHelper.GetImageSource("globe", false)
                     };
-                    phoneImage.SetAutomationProperties("ContentView.View.Booking.Image.Globe");
+                    globeImage.SetAutomationProperties("ContentView.View.Booking.Image.Globe");
                     
-                    var phoneNumberLabel = new Label
+                    var bookingLinkLabel = new Label
                     {
                         Style = _labelSmallStyleForTripDetails,
                         TextColor =(Color)Application.Current.Resources["PrimaryColor"],
@@ -353,11 +353,11 @@ namespace BravoVo.Views
                     // the result is the same however many entries match.
                     foreach (string matchbookingAddText in AppConfig.Instance.Booking_AddBookingText_MatchList) {
                         if (bookingInfo.Label != null && bookingInfo.Label.Contains(matchbookingAddText)) {
-                            phoneNumberLabel.Text = I18n.Get("TripDetail_Details_And_Registration");
+                            bookingLinkLabel.Text = I18n.Get("TripDetail_Details_And_Registration");
                         }
                     }
-                    bookingLinkGrid.Children.Add(phoneImage, 0, 0);
-                    bookingLinkGrid.Children.Add(phoneNumberLabel, 1, 0);
+                    bookingLinkGrid.Children.Add(globeImage, 0, 0);
+                    bookingLinkGrid.Children.Add(bookingLinkLabel, 1, 0);
 
                     var tapGestureRecognizer = new TapGestureRecognizer();
                     // Like the phone tap, this reads the link from the trip event when tapped. The
@@ -457,7 +457,7 @@ namespace BravoVo.Views
                 try {
                     // The store URL depends on the platform. Android uses the Android store entry,
                     // and every other platform uses the iOS entry.
-                    if (Device.RuntimePlatform == "Android") {
+                    if (Device.RuntimePlatform == Device.Android) {
                         _storeLink = ModeSharingManager.Instance.GetProvider(_tripEvent.VehicleInfo.CoordInfoDetail.ProviderID).StoreUrl_Android;
                     } else {
                         _storeLink = ModeSharingManager.Instance.GetProvider(_tripEvent.VehicleInfo.CoordInfoDetail.ProviderID).StoreUrl_Ios;
@@ -1025,7 +1025,6 @@ namespace BravoVo.Views
             wrapperLayout.Children.Add(locationNameLabel);
             locationNameLabel.SizeChanged += (s, e) => 
             {
-                var labelHeight = locationNameLabel.Height;
                 // The margin is reapplied with the small bottom spacer each time the location
                 // label changes size.
                 wrapperLayout.Margin = MentzThickness.Thickness(_spacerInstructionViewLeft, _ralsatoLocationNameLabelYMargin, _spacerInstructionViewRight, _spacerInsructionViewSmall);
@@ -1153,12 +1152,12 @@ namespace BravoVo.Views
                     Padding = new Thickness(0, 0, 0, 0)
             };
             
-            var timeWrapperLayout2 = new StackLayout { 
+            var timeLabelsLayout = new StackLayout { 
                 Spacing = 0,
                     HorizontalOptions = LayoutOptions.Center,
                     Padding = new Thickness(2, 0, 10, 0)
             };
-            timeWrapperLayout2.SetAutomationProperties("ContentView.View.Time");
+            timeLabelsLayout.SetAutomationProperties("ContentView.View.Time");
             
             var delayTimeLabel = new Label();
             var realtimeStatus = _tripEvent.Location.AdditionalStopInfo.RealtimeStatus;
@@ -1223,11 +1222,10 @@ namespace BravoVo.Views
                 // layout.
                 timeLabel.SizeChanged += (s, e) =>
                 {
-                   var timeLabelHeight = timeLabel.Height;
-                   timeWrapperLayout2.Margin = GetThicknessForTimeLabelAligning(timeLabelHeight);
+                   timeLabelsLayout.Margin = GetThicknessForTimeLabelAligning(timeLabel.Height);
                 };
                 
-                timeWrapperLayout2.Children.Add(timeLabel);
+                timeLabelsLayout.Children.Add(timeLabel);
 
                 // The realtime label is added only for events that are not passed through,
                 // matching the branch that filled it.
@@ -1235,7 +1233,7 @@ namespace BravoVo.Views
                 { 
                    if (timeHelper.ShowRealtimeBelowPlannedTime() && timeHelper.IsRealtimeMonitored())
                    {
-                       timeWrapperLayout2.Children.Add(realTimeTimeLabel);
+                       timeLabelsLayout.Children.Add(realTimeTimeLabel);
                    }
                 }
             }
@@ -1246,9 +1244,9 @@ namespace BravoVo.Views
                 var dayChangeLabel = GetDayChangeView();
                 dayChangeLabel.HorizontalOptions = LayoutOptions.Start;
 
-                timeWrapperLayout2.Children.Add(dayChangeLabel);
+                timeLabelsLayout.Children.Add(dayChangeLabel);
             }
-            timeWrapperLayout.Children.Add(timeWrapperLayout2);
+            timeWrapperLayout.Children.Add(timeLabelsLayout);
             
             // This must match the shown time, the pass-through check and the status check above.
             // Otherwise an empty label would be added, or a filled one dropped.
