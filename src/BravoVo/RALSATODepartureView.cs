@@ -202,7 +202,7 @@ namespace BravoVo
                 motImage.SetValue(Grid.RowProperty, 0);
                 footerGrid.Children.Add(motImage);
 
-                Label datainfo = new Label
+                Label lineNumberAndTowardsLabel = new Label
                 {
                     HorizontalOptions = LayoutOptions.Fill,
                     HorizontalTextAlignment = TextAlignment.Start,
@@ -210,12 +210,12 @@ namespace BravoVo
                     Style = Application.Current.Resources["LabelMediumStyle"] as Style,
                     LineBreakMode = LineBreakMode.WordWrap
                 };
-                datainfo.SetAutomationProperties("DepartureResultPage.View.DepartureView.Label.LineNumber");
+                lineNumberAndTowardsLabel.SetAutomationProperties("DepartureResultPage.View.DepartureView.Label.LineNumber");
                 // FormattedText lets line number and destination carry separate spans and styles.
-                datainfo.SetBinding(Label.FormattedTextProperty, "LineNumberAndTowards");
-                datainfo.SetValue(Grid.ColumnProperty, 1);
-                datainfo.SetValue(Grid.RowProperty, 0);
-                footerGrid.Children.Add(datainfo);
+                lineNumberAndTowardsLabel.SetBinding(Label.FormattedTextProperty, "LineNumberAndTowards");
+                lineNumberAndTowardsLabel.SetValue(Grid.ColumnProperty, 1);
+                lineNumberAndTowardsLabel.SetValue(Grid.RowProperty, 0);
+                footerGrid.Children.Add(lineNumberAndTowardsLabel);
 
                 // The 10-unit top margin matches the footer grid's top margin so the hint icon
                 // lines up with the line icon.

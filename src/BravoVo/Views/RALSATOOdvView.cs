@@ -77,7 +77,7 @@ namespace BravoVo.Views
             nameText.SetAutomationProperties("OdvView.Label.PointName");
             Children.Add(nameText, 1, 0);
             
-            var streetNameText = new Label()
+            var placeNameText = new Label()
             {
                 HorizontalOptions = LayoutOptions.Start,
                 HorizontalTextAlignment = TextAlignment.Start,
@@ -85,11 +85,11 @@ namespace BravoVo.Views
                 Margin = Com.Evletro.Common.Views.MentzThickness.Thickness(0, 0, 4, 0),
                 Style = Application.Current.Resources["LabelSmallStyle"] as Style,
             };
-            streetNameText.SetBinding(Label.TextProperty, "PlaceNameText");
-            streetNameText.SetBinding(VisualElement.IsVisibleProperty, "OdvPlaceNameVisible");
-            streetNameText.SetAutomationProperties("OdvView.Label.PlaceName");
+            placeNameText.SetBinding(Label.TextProperty, "PlaceNameText");
+            placeNameText.SetBinding(VisualElement.IsVisibleProperty, "OdvPlaceNameVisible");
+            placeNameText.SetAutomationProperties("OdvView.Label.PlaceName");
             // Row 1 collapses when OdvPlaceNameVisible is false, because the row height is Auto.
-            Children.Add(streetNameText, 1, 1);
+            Children.Add(placeNameText, 1, 1);
 
 			var separator = GetHorizontalSeparator();
 			separator.SetBinding(VisualElement.IsVisibleProperty, "ShowHorizontalSeparator");

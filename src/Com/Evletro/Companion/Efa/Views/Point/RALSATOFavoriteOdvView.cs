@@ -83,7 +83,7 @@ namespace Com.Evletro.Companion.Efa.Views.Point
             placeNameLabel.SetAutomationProperties("FavouriteOdvView.Label.PlaceName");
             Children.Add(placeNameLabel);
 
-            Label placeLabel = new Label
+            Label distanceLabel = new Label
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
@@ -92,13 +92,13 @@ namespace Com.Evletro.Companion.Efa.Views.Point
                 Style = Application.Current.Resources["LabelSmallStyle"] as Style,
                 LineBreakMode = LineBreakMode.WordWrap
             };
-            placeLabel.SetValue(Grid.ColumnProperty, 2);
-            placeLabel.SetValue(Grid.RowProperty, 0);
-            placeLabel.SetValue(Grid.RowSpanProperty, 2);
-            placeLabel.SetBinding(Label.TextProperty, "DistanceFromCurrentPositionText");
-            placeLabel.SetAutomationProperties("FavouriteOdvView.Label.Distance");
+            distanceLabel.SetValue(Grid.ColumnProperty, 2);
+            distanceLabel.SetValue(Grid.RowProperty, 0);
+            distanceLabel.SetValue(Grid.RowSpanProperty, 2);
+            distanceLabel.SetBinding(Label.TextProperty, "DistanceFromCurrentPositionText");
+            distanceLabel.SetAutomationProperties("FavouriteOdvView.Label.Distance");
 
-            Children.Add(placeLabel);
+            Children.Add(distanceLabel);
 
             Image favoriteImage = new Image
             {
