@@ -140,7 +140,7 @@ namespace BravoVo.Views
             var gridFavourite = new Grid { Padding = new Thickness(12, 12, 12, 12), VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.Center };
             gridFavourite.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
             gridFavourite.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            var image = new Image() { WidthRequest = 24, HeightRequest = 24, VerticalOptions = LayoutOptions.Center }.SetAutomationProperties("DisruptionPage.View.ListView.Results.Image.Favourite");
+            var image = new Image() { WidthRequest = favouriteIconSize, HeightRequest = favouriteIconSize, VerticalOptions = LayoutOptions.Center }.SetAutomationProperties("DisruptionPage.View.ListView.Results.Image.Favourite");
             // Hiding the image leaves the grid tappable; the command still fires on a tap in that
             // empty area.
             image.SetBinding(VisualElement.IsVisibleProperty, "IsFavouriteIconVisible");
