@@ -179,7 +179,6 @@ namespace BravoVo.Views
                     tarifZones += tarifZone + comma;
                     i++;
                 }
-                GetUnit();
                 if (int.TryParse(GetUnit(), out int result))
                 {
                     if (result >= 7)
