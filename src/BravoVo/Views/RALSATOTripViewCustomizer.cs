@@ -81,7 +81,7 @@ namespace BravoVo.Views
                 {
                     // ">" is only placed before a leg once something is already in the flex
                     // layout, so the first chip has none in front of it.
-                    if (!(flexLayout.Children.Count == 0))
+                    if (flexLayout.Children.Count != 0)
                     {
                         Label lblSymbol = new Label
                         {
